@@ -1,0 +1,63 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+
+public class BulletLevelTest : MonoBehaviour {
+	public Text con;
+	private int type;
+	private int amount;
+
+	/// <summary>
+	/// Reads the last ship's stored primary weapon level, so the display starts from saved data.
+	/// </summary>
+	void Start () {
+		type = DataClass.Instance.userData.Lastship;
+		amount = DataClass.Instance.userData.buyPlaneData[type].Primaryweaponlv;
+		Display ();
+
+		DataClass.Instance.userData.OnPlayerChange.OnAction += PlanesTypeChange;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+	public void ButtonAct_Left()
+	{
+		if (amount >0)
+		{
+			amount--;
+			DataClass.Instance.userData.buyPlaneData[ type].Primaryweaponlv = amount;
+			Display();
+		}
+	}
+
+	public void ButtonAct_Right()
+	{
+		// The primary weapon level stays within 0..8, and every change is written straight into
+		// the current plane's data.
+		if (amount < 8)
+		{
+			amount++;
+			DataClass.Instance.userData.buyPlaneData[ type].Primaryweaponlv = amount;
+			Display();
+		}
+	}
+
+	void Display()
+	{
+		con.text = "총알레벨 : " + amount;
+	}
+
+	void PlanesTypeChange(string id, int value)
+	{
+		// Switching aircraft shows level 0 and does not read or write the new plane's stored
+		// level.
+		if (id.Equals ("lastship")) {
+			type = value;
+			amount = 0;
+			Display ();
+		}
+	}
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+
+public class DCButtonToInitGame : DCButtonToAction {
+
+
+	public override void ButtonAct()
+	{
+	
+	}
+}

@@ -1,0 +1,20 @@
+using UnityEngine;
+
+public class DCButtonToOpenURL : DCButtonToAction {
+
+	public string url;
+	public string url_ios;
+
+	public override void ButtonAct()
+	{
+		
+		string targetURL=string.Empty;
+		
+		targetURL=url;
+	
+		
+		
+		Application.OpenURL(targetURL);
+	
+	}
+}

@@ -1,0 +1,5 @@
+[System.Serializable]
+public class DCLevIncrease {
+  public int lev;
+  public float amount;
+}

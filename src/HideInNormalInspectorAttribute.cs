@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// A marker attribute with no members.
+/// </summary>
+public class HideInNormalInspectorAttribute : PropertyAttribute{}

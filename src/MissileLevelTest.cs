@@ -1,0 +1,62 @@
+using UnityEngine;
+using UnityEngine.UI;
+using Umbrella.Data.STR;
+
+
+public class MissileLevelTest : MonoBehaviour {
+	public Text con;
+	private int type;
+	private int amount;
+	void Start () {
+		type = DataClass.Instance.userData.Lastship;
+		// Starts from the last ship's stored missile level.
+		amount = DataClass.Instance.userData.buyPlaneData[type].Secondlyweaponlv;
+		Display ();
+		
+		DataClass.Instance.userData.OnPlayerChange.OnAction += PlanesTypeChange;
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	
+	public void ButtonAct_Left()
+	{
+		if (amount >0)
+		{
+			amount--;
+			DataClass.Instance.userData.buyPlaneData[type].Secondlyweaponlv = amount;
+			Display();
+		}
+	}
+	
+	public void ButtonAct_Right()
+	{
+		// The missile level stays within 0..6 and is written to the current plane's data on each
+		// change.
+		if (amount < 6)
+		{
+			amount++;
+			DataClass.Instance.userData.buyPlaneData[type].Secondlyweaponlv = amount;
+			Display();
+		}
+	}
+	
+	void Display()
+	{
+		con.text = "미사일레벨 : " + amount;
+	}
+	
+	void PlanesTypeChange(string id, int value)
+	{
+		// Switching aircraft shows level 0 and does not read or write the new plane's stored
+		// level.
+		if(id.Equals("lastship"))
+		{
+			type = value;
+			amount = 0;
+			Display ();
+		}
+	}
+}

@@ -1,0 +1,48 @@
+using UnityEngine;
+
+public class ObjFollowUI : MonoBehaviour {
+	public Transform targetTransform;
+	
+	private Transform myTrans;
+	
+	private Camera mainCam;
+	private Camera uiCam;
+	
+	/// <summary>
+	/// Puts this UI object over targetTransform by mapping its viewport position from the main
+	/// camera to the UI camera.
+	/// </summary>
+	void Awake () {
+		myTrans = this.transform;
+	}
+	
+	/// <summary>
+	/// Needs cameras tagged MainCamera and CamUI in the scene.
+	/// </summary>
+	void SetCam() {
+		mainCam = GameObject.FindGameObjectWithTag("MainCamera").GetComponent<Camera>();
+		uiCam = GameObject.FindGameObjectWithTag("CamUI").GetComponent<Camera>();
+	}
+	
+	void OnEnable () {
+		// Without DataClass.Instance the cameras are not looked up, so Update needs them found
+		// earlier.
+		if(DataClass.Instance == null) {
+			return;
+		}
+		
+		if(mainCam == null) { 
+			SetCam();	
+		}
+		Vector3 screenPos = mainCam.WorldToViewportPoint(targetTransform.position);
+		myTrans.position = uiCam.ViewportToWorldPoint(screenPos);
+	}
+	
+	void Update () {
+		if(targetTransform == null) {
+			return;
+		}
+		Vector3 screenPos = mainCam.WorldToViewportPoint(targetTransform.position);
+		myTrans.position = uiCam.ViewportToWorldPoint(screenPos);
+	}
+}

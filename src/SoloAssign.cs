@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class SoloAssign : MonoBehaviour {
+	public string soloName;
+
+	void OnEnable () {
+		SoloUIManager.PushUI(soloName, gameObject);
+
+		SoloUIManager sui = SoloUIManager.dict[soloName];
+		sui.OnUIIsInArea.doAction(true);
+    }
+	
+	void OnDisable () {
+		SoloUIManager sui = SoloUIManager.dict[soloName];
+		if (sui != null) {
+			// Only the area's current panel clears the area flag; a panel that was already
+			// replaced must not.
+			if(sui.currentUI == gameObject) {
+				sui.OnUIIsInArea.doAction(false);
+			}
+		}
+	}
+}
