@@ -25,7 +25,7 @@ public static class NotEnoughCredit
         // Both branches differ only in sprite and message key.
         dlg = PrefabProvider.Instance.InstancePrefab("dlg", null, "UIAnchorOver").GetComponent<Dialogue>();
 
-        if (costType == DCCostType.Flower)
+        if (costType == DCCostType.flower)
         {
             dlg.Init(string.Empty, SpriteProvider.Instance.GetSprite("flower"),
                      Localization.Get("notEnoughFlower"),

@@ -1,0 +1,6 @@
+public enum DCCostType {
+	flower,
+	coin,
+	free,
+	notAvailable
+}

@@ -1,0 +1,7 @@
+public enum DCFileVersionControlType {
+	DCDefault,
+	noControl,
+	overwrite,
+	append,
+	update
+}

@@ -1,0 +1,3 @@
+public static class DCHandler {
+	public delegate void Handler();
+}
