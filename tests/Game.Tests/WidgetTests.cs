@@ -1,0 +1,42 @@
+using UnityEngine;
+using Xunit;
+
+public class WidgetTests
+{
+	public WidgetTests() { Engine.Reset(); }
+
+	[Fact]
+	public void TabSelectShowsOnlyTheChosenChild()
+	{
+		var tabs = new GameObject[3];
+		for (int i = 0; i < 3; i++) tabs[i] = new GameObject("tab" + i);
+		var sel = Scene.Add<DCTabSelect>("tabs", t => { t.tabs = tabs; t.firstTabs = 1; t.startType = DCTab.StartType.InitWithAwake; });
+		Assert.Equal(new[] { false, true, false }, System.Array.ConvertAll(tabs, g => g.activeSelf));
+		sel.TabSelect(2);
+		Assert.Equal(new[] { false, false, true }, System.Array.ConvertAll(tabs, g => g.activeSelf));
+		Assert.Same(tabs[2], sel.GetCurrentTabObject());
+	}
+
+	[Fact]
+	public void LocalScaleAnimFollowsItsCurveOverFrames()
+	{
+		var anim = Scene.Add<DCLocalScaleAnim>("pop", a => { a.x = a.y = true; a.animCurve = new AnimationCurve(new Keyframe(0, 0, 2, 2), new Keyframe(1, 2, 2, 2)); a.disableOnAnimEnd = true; });
+		Scene.Run(0.5f);
+		Assert.InRange(anim.transform.localScale.x, 0.9f, 1.1f);
+		Assert.Equal(anim.transform.localScale.x, anim.transform.localScale.y);
+		Assert.Equal(1f, anim.transform.localScale.z);
+		Scene.Run(1f);
+		Assert.Equal(2f, anim.transform.localScale.x, 2);
+		Assert.False(anim.enabled);
+	}
+
+	[Fact]
+	public void RangeValueBeforeInsideAndAfterItsRange()
+	{
+		var r = new DCRangeValue(10, 100, 200, 300, 0, 10);
+		Assert.Equal(10, r.getCurrentValue(-1));
+		Assert.Equal(150, r.getCurrentValue(5));
+		Assert.Equal(300, r.getCurrentValue(10));
+		Assert.Equal(1.5f, r.getCurrentRatio(5), 3);
+	}
+}
