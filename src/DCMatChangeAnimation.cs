@@ -51,12 +51,12 @@ public class DCMatChangeAnimation : MonoBehaviour {
 
 		float val = Time.time - startTime;
 
-		// After duration the defaults are restored and playback stops, but the curve check below
-		// still runs this frame.
+		// After duration the defaults are restored and playback stops.
 		if(val > duration)
 		{
 			DefaultMat();
 			isStart = false;
+			return;
 		}
 
 		// The curve works as a switch: a value of at least 1 shows changeMat, anything lower shows

@@ -4,6 +4,17 @@ using UnityEngine;
 // What the editor's scene would hold: objects whose fields are filled before Awake runs.
 static class Scene
 {
+	/// <summary>An empty world with its own persistent-data folder (PlayerPrefs, saves), as at a first install.</summary>
+	public static string Fresh()
+	{
+		var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+		System.IO.Directory.CreateDirectory(dir);
+		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
+		Engine.Reset();
+		StartFlag.isStart = false;
+		return dir;
+	}
+
 	public static T Add<T>(string name, Action<T> fill = null, Transform parent = null) where T : Component
 	{
 		var go = new GameObject(name);

@@ -3,7 +3,7 @@ using Xunit;
 
 public class WidgetTests
 {
-	public WidgetTests() { Engine.Reset(); }
+	public WidgetTests() { Scene.Fresh(); }
 
 	[Fact]
 	public void TabSelectShowsOnlyTheChosenChild()
