@@ -21,7 +21,7 @@ public class PlaneManager : MonoBehaviour
 	public GameObject[] bulletPrefabs;
 	public float fireInterval = 0.1f;
 	/// <summary>
-	/// Starts inactive in the scene; shown while its width is above 0.
+	/// Active only while its width is above 0.
 	/// </summary>
 	public Curver laser;
 
@@ -70,6 +70,10 @@ public class PlaneManager : MonoBehaviour
 	void Awake()
 	{
 		tf = GetComponent<Transform>();
+		// The first ship until InitPlanes picks one, for the laser parts that read it on enable.
+		if (mainPlanes == null) {
+			mainPlanes = planes[0];
+		}
 	}
 
 	/// <summary>

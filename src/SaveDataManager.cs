@@ -20,6 +20,11 @@ public class SaveDataManager : MonoBehaviour {
 		Instance = this;
 	}
 
+	// The start scene's copy loads the save (or makes a new player) once every Awake has run.
+	void Start() {
+		LoadData();
+	}
+
 	UserData userData {
 		get { return DataClass.Instance.userData; }
 	}

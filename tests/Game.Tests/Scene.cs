@@ -7,6 +7,8 @@ static class Scene
 	/// <summary>An empty world with its own persistent-data folder (PlayerPrefs, saves), as at a first install.</summary>
 	public static string Fresh()
 	{
+		// The Resources/ folder of this checkout, wherever the build output lies.
+		Environment.SetEnvironmentVariable("UNITY_RESOURCES_PATH", System.IO.Path.GetFullPath(System.IO.Path.Combine(System.IO.Path.GetDirectoryName(Here()), "../../Resources")));
 		var dir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		System.IO.Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
@@ -14,6 +16,8 @@ static class Scene
 		StartFlag.isStart = false;
 		return dir;
 	}
+
+	static string Here([System.Runtime.CompilerServices.CallerFilePath] string path = "") => path;
 
 	public static T Add<T>(string name, Action<T> fill = null, Transform parent = null) where T : Component
 	{
