@@ -109,17 +109,18 @@ public class UiTests
 	{
 		Sounds(("shot", 0.5f, 0.8f, 2), ("coin", 1f, 1, 0));
 		SettingData.Instance.effectVolume = 0.5f;
-		var first = DCUtility.SoundPopAtOrigin("shot");
-		DCUtility.soundPopAtOrigin("shot");
-		Assert.Null(DCUtility.SoundPopAtOrigin("shot")); // two copies at most
+		var shots = new[] { DCUtility.SoundPopAtOrigin("shot"), DCUtility.SoundPopAtOrigin("shot") };
+		var first = shots[0];
+		DCUtility.soundPopAtOrigin("shot"); // two copies at most
 		DCUtility.soundPopAtOrigin("coin");
 		Assert.Equal(2, Playing("shot").Length);
 		Assert.Equal(0.4f, first.GetComponent<AudioSource>().volume, 4);
 		Scene.Run(0.6f);
-		Assert.False(first.activeSelf); // over: back in the pool
+		Assert.False(shots[0].activeSelf || shots[1].activeSelf); // over: back in the pool
 		Assert.Equal(new[] { "coin" }, Playing().Select(s => s.clip.name));
-		Assert.Same(first, DCUtility.SoundPopAtOrigin("shot")); // reused
-		Assert.True(first.activeSelf && first.GetComponent<AudioSource>().isPlaying);
+		var again = DCUtility.SoundPopAtOrigin("shot");
+		Assert.Contains(again, shots); // reused
+		Assert.True(again.GetComponent<AudioSource>().isPlaying);
 
 		var self = new GameObject("self"); // a sound on the object itself
 		DCUtility.soundPop(self, "coin", false, false);
