@@ -400,7 +400,7 @@ public static class DCUtility
     
     /// <summary>
     /// Sounds requested within 0.5 s of this time are dropped, which silences the burst of effects
-    /// that fire when a scene starts. Callers are expected to set it when a scene loads.
+    /// that fire when a scene starts. GameControl sets it when a scene loads.
     /// </summary>
     public static float sceneStartTime = 0;        
     /// <summary>

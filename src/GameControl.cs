@@ -146,6 +146,7 @@ public class GameControl: MonoBehaviour {
     }
     void OnLevelWasLoaded(int level)
     {
+        DCUtility.sceneStartTime = Time.time;
         OnLevelLoadEnd.doAction();
     }
     public void BossRunAway()

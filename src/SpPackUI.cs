@@ -60,11 +60,11 @@ public class SpPackUI : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Index 1 is the "no" button. Cost is charged only after confirmation, and Powerlevel rises
-	/// only if ConsumeCost succeeds.
+	/// Only 0, the "yes" button, buys: "no" (1) and the back key (10) do not. Cost is charged only
+	/// after confirmation, and Powerlevel rises only if ConsumeCost succeeds.
 	/// </summary>
 	void BuySelect (int selectNum) {
-		if (selectNum == 1) {
+		if (selectNum != 0) {
 			return;	
 		}
 		

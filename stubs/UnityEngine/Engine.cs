@@ -283,6 +283,8 @@ namespace UnityEngine
 		static void LoadNow(int index)
 		{
 			var op = pendingOp;
+			pendingLevel = -1; // a load asked for while this level builds (Awake, OnLevelWasLoaded) comes next
+			pendingOp = null;
 			foreach (var go in objects.ToArray())
 				if (!go.destroyed && go.transform.parent == null && !go.dontDestroy && !go.isAsset) DestroyNow(go);
 			deferAwake++;
@@ -290,8 +292,6 @@ namespace UnityEngine
 			catch (Exception e) { Report(e); }
 			finally { EndDefer(); }
 			LoadedLevel = index;
-			pendingLevel = -1;
-			pendingOp = null;
 			if (op != null) { op.isDone = true; op.progress = 1f; }
 			SendToAll("OnLevelWasLoaded", index);
 		}

@@ -13,6 +13,7 @@ static class Scene
 		System.IO.Directory.CreateDirectory(dir);
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", dir);
 		Engine.Reset();
+		PathologicalGames.PoolManager.Pools.Clear();
 		StartFlag.isStart = false;
 		return dir;
 	}

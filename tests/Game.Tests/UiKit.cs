@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using PathologicalGames;
 using UnityEngine;
+using UnityEngine.UI;
 
 // Scene pieces the UI tests share: child widgets, the sound table and its pooled player.
 static class UiKit
@@ -12,6 +15,13 @@ static class UiKit
 		go.transform.SetParent(parent.transform, false);
 		return go.AddComponent<T>();
 	}
+
+	/// <summary>A button object whose T hears its clicks; press it with Press.</summary>
+	public static T Btn<T>(Action<T> fill = null) where T : Component => Scene.Add<T>(typeof(T).Name, b => { b.gameObject.AddComponent<Button>(); fill?.Invoke(b); });
+
+	public static void Press(Component b) => b.GetComponent<Button>().onClick.Invoke();
+
+	public static void Sprites() => Scene.Add<SpriteProvider>("sprites", s => s.preparedSprite = new[] { new Sprite { name = "flower" }, new Sprite { name = "coin" } });
 
 	public static GameObject Tagged(string name, string tag) => new GameObject(name) { tag = tag };
 
@@ -34,4 +44,11 @@ static class UiKit
 	public static AudioSource[] Playing(string name = null) =>
 		!PoolManager.Pools.TryGetValue("audio", out var pool) ? new AudioSource[0] :
 		pool.GetComponentsInChildren<AudioSource>().Where(s => s.gameObject.activeSelf && s.isPlaying && (name == null || s.clip.name == name)).ToArray();
+}
+
+/// <summary>Receives messages: "Hit" with or without an argument.</summary>
+public class UiInbox : MonoBehaviour
+{
+	public readonly List<string> got = new List<string>();
+	void Hit(string arg) => got.Add(arg ?? "-");
 }
