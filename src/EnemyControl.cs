@@ -398,7 +398,8 @@ public class EnemyControl : MonoBehaviour {
             return;
         }
 
-        for( int i=0; i<bossObjs.Count; i++ ) {
+        // Destruction removes the boss from bossObjs, so the list is walked from its end.
+        for( int i=bossObjs.Count-1; i>=0; i-- ) {
             BossManager b = bossObjs[i].GetComponent<BossManager>();
             b.Destruction();
         }

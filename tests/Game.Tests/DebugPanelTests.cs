@@ -121,6 +121,43 @@ public class DebugPanelTests
 	}
 
 	[Fact]
+	public void DebugDataButtonsDestroyPlayerAndBossesZeroTheTimerAndJumpToTheLastPattern()
+	{
+		var s = StageScene.Build(new[] { 2, 1, 4, 3 }).Start(); // pattern 2 brings two mid bosses
+		Text New(string n) => new GameObject(n).AddComponent<Text>();
+		var gauge = Scene.Add<BossHPGaugeUI>("bossHp", g => { g.gaugeObj = new GameObject(); g.gauge = new GameObject().transform; g.bossTimeObj = new GameObject(); g.secText = New("s"); g.msText = New("ms"); });
+		var panel = Scene.Add<DebugData>("debug", d => { d.MainPM = New("main"); d.SubPM = New("sub"); d.bhpUI = gauge; });
+		s.Data.Resurrection = s.data.userData.Resurrection = 1;
+		void Until(Func<bool> done) { for (int i = 0; i < 600 && !done(); i++) Engine.Step(0.02f); Assert.True(done()); }
+
+		Until(() => s.enemies.bossObjs.Count == 2);
+		panel.ButtonAct_Destroy();
+		Assert.False(s.model.activeSelf);
+		Assert.Empty(s.enemies.bossObjs); // both bosses, so the next pattern comes
+		Assert.Equal(1, s.Data.GamePattern);
+		Scene.Run(2.1f);
+		Assert.True(s.model.activeSelf); // back on its resurrection
+
+		Until(() => s.Boss != null);
+		panel.ButtonAct_Destroy3();
+		Assert.Equal(3, s.Data.GamePattern); // the last of the order, skipping 4
+		Assert.Equal("boss", s.game.fsm.ActiveStateName);
+		Until(() => s.Boss != null && s.Boss.bossType == "BOSS");
+		Engine.Step(0.02f);
+		Assert.Equal("StageClear : 0", panel.MainPM.text);
+
+		panel.ButtonAct_Destroy2();
+		Engine.Step(0.02f);
+		Assert.False(s.model.activeSelf);
+		Assert.Equal("runaway", s.story.fsm.ActiveStateName); // the boss timer ran out
+		Engine.Step(0.02f);
+		Assert.Equal("StageClear : 1", panel.MainPM.text);
+		Scene.Run(2.1f);
+		Assert.Equal("over", s.game.fsm.ActiveStateName); // no resurrection left
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void SaveDataTestButtonsLoadSaveAndShowTheDictionaries()
 	{
 		SaveDataTest panel = null;

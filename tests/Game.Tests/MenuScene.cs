@@ -95,10 +95,11 @@ static class MenuScene
 	{
 		var go = new GameObject(name);
 		go.transform.SetParent(parent.transform, false);
-		return go.AddComponent<T>();
+		return go.GetComponent<T>() ?? go.AddComponent<T>();
 	}
 
-	public static T Ui<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
+	/// <summary>A new object's component T (its own transform for Transform).</summary>
+	public static T Ui<T>() where T : Component { var go = new GameObject(typeof(T).Name); return go.GetComponent<T>() ?? go.AddComponent<T>(); }
 	public static GameObject[] Objects(int n) => Enumerable.Range(0, n).Select(i => new GameObject("o" + i)).ToArray();
 
 	public static DCCostControl Cost() { var c = Ui<DCCostControl>(); c.amountText = Child<Text>(c, "amount"); c.costType = Child<Image>(c, "icon"); return c; }

@@ -226,7 +226,8 @@ public class ShopTests
 
 		user.Coin = 3000;
 		for (int i = 0; i < 6; i++) gems.ButtonAct_BuyDodgeItem(0);
-		Assert.Equal((new[] { 50, 10, 10, 10, 10, 10 }, 500), (Slots(user), user.Coin));
+		Assert.Equal(new[] { 50, 10, 10, 10, 10, 10 }, Slots(user));
+		Assert.Equal(500, user.Coin);
 		Assert.Contains(Loc("NotEnoughSlot"), Toasts());
 		Assert.Empty(Engine.Errors);
 	}

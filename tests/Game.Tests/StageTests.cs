@@ -5,20 +5,22 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class StageTests
+public class StageTests : IDisposable
 {
 	public StageTests() { Scene.Fresh(); }
+	public void Dispose() => GameControl.OnPause = default; // the plane's laser listens while enabled
 
 	static int Active<T>() where T : Component => UnityEngine.Object.FindObjectsOfType<T>().Length;
 	static T New<T>() where T : Component => new GameObject(typeof(T).Name).AddComponent<T>();
 	static void Until(Func<bool> done, float max = 10) { for (float t = 0; t < max && !done(); t += 0.02f) Engine.Step(0.02f); Assert.True(done()); }
 	static void Near(Vector3 want, Vector3 got) => Assert.True(Vector3.Distance(want, got) < 1e-3f, $"{want} {got}");
 	static void Touch(TouchPhase phase, float x, float y) { Engine.SetTouches(new Touch { fingerId = 1, phase = phase, position = new Vector2(x, y) }); Engine.Step(0.02f); }
-	static Transform Shoot(string prefab, int pow, Vector3 at)
+	static Transform Shoot(string prefab, int pow) // from a gun 2 units above the plane, pointing down
 	{
-		var t = PoolManagerUtility.Spawn("", PrefabProvider.Instance.GetPrefabObject(prefab), at, Quaternion.Euler(0, 0, 180), null);
+		var gun = new GameObject("gun").transform; gun.position = new Vector3(0, -1, 0); gun.rotation = Quaternion.Euler(0, 0, 180);
+		var t = PoolManagerUtility.Spawn("", PrefabProvider.Instance.GetPrefabObject(prefab), gun.position, gun.rotation, null);
 		var op = new BossFire { pow = pow, speed = 10 };
-		if (prefab == "eb") t.GetComponent<EnemyBulletManager>().Init(op); else t.GetComponent<EnemyLaserManager>().Init(op, t.parent ?? New<Transform>(), _ => { });
+		if (prefab == "eb") t.GetComponent<EnemyBulletManager>().Init(op); else t.GetComponent<EnemyLaserManager>().Init(op, gun, _ => { });
 		return t;
 	}
 
@@ -121,13 +123,13 @@ public class StageTests
 		s.game.AppearPlane(); Scene.Run(1.1f);
 		var bar = New<Image>().gameObject.AddComponent<DCGaugeLerpAnim>();
 		Scene.Add<PlaneHPGaugeUI>("hp", g => g.gaugeLerpImg = bar);
-		var b = Shoot("eb", 20, new Vector3(0, -1, 0));
+		var b = Shoot("eb", 20);
 		Scene.Run(0.5f);
 		Assert.Equal(180, s.plane.hp);
 		Assert.Equal(0.9f, bar.val, 3);
 		Assert.False(b.gameObject.activeSelf);
 		Assert.True(s.Data.PlaneHit);
-		Shoot("el", 30, new Vector3(0, -1, 0)); // 1 s of warning, then 2 s of beam
+		Shoot("el", 30); // 1 s of warning, then 2 s of beam
 		Scene.Run(0.9f);
 		Assert.Equal(180, s.plane.hp);
 		Scene.Run(0.2f);
@@ -144,13 +146,13 @@ public class StageTests
 		var s = StageScene.Build(new[] { 1 });
 		s.game.AppearPlane(); Scene.Run(1.1f);
 		s.Data.Shield = s.data.userData.Shield = 1;
-		var b = Shoot("eb", 20, new Vector3(0, -1, 0));
+		var b = Shoot("eb", 20);
 		Scene.Run(0.5f);
 		Assert.Equal(200, s.plane.hp);
 		Assert.False(b.gameObject.activeSelf); // the shield took it
 		Assert.Equal(0, s.Data.Shield); Assert.Equal(0, s.data.userData.Shield);
 		PlaneData.list[0].dodge = 100;
-		b = Shoot("eb", 20, new Vector3(0, -1, 0));
+		b = Shoot("eb", 20);
 		Scene.Run(0.5f);
 		Assert.Equal(200, s.plane.hp);
 		Assert.True(b.gameObject.activeSelf && b.position.y < -4); // dodged: it flies on
@@ -164,7 +166,7 @@ public class StageTests
 		var s = StageScene.Build(new[] { 1 });
 		s.game.AppearPlane(); Scene.Run(1.1f);
 		s.Data.Resurrection = s.data.userData.Resurrection = 1;
-		Shoot("eb", 300, new Vector3(0, -1, 0));
+		Shoot("eb", 300);
 		Scene.Run(0.5f);
 		Assert.Equal(0, s.plane.hp);
 		Assert.False(s.model.activeSelf);
@@ -174,7 +176,7 @@ public class StageTests
 		Assert.Equal(0, s.Data.Resurrection); Assert.Equal(0, s.data.userData.Resurrection);
 		Scene.Run(1.1f);
 		Assert.True(s.plane.isFire);
-		Shoot("eb", 300, new Vector3(0, -1, 0));
+		Shoot("eb", 300);
 		Scene.Run(2.5f);
 		Assert.Equal("over", s.game.fsm.ActiveStateName);
 		Assert.False(s.control.IsControll);
@@ -187,7 +189,7 @@ public class StageTests
 		var s = StageScene.Build(new[] { 1 }).Start(); // one pattern: the end boss comes after 7 s
 		var turbo = Scene.Add<TurboWeaponGaugeCircleUI>("turbo", g => {
 			g.gameObject.AddComponent<Button>(); g.gaugeBack = New<Image>(); g.gaugeFront = New<Image>(); g.gaugeEffect = New<Image>(); g.arrowHead = New<Image>();
-			g.arrowHeadAnchor = New<Transform>(); g.gaugeColor = new Color[3]; g.activeMarkObj = new GameObject(); g.activeNumText = New<Text>(); g.chargeAnimTab = New<DCTab>();
+			g.arrowHeadAnchor = new GameObject().transform; g.gaugeColor = new Color[3]; g.activeMarkObj = new GameObject(); g.activeNumText = New<Text>(); g.chargeAnimTab = New<DCTab>();
 		});
 		var button = turbo.GetComponent<Button>();
 		button.onClick.AddListener(turbo.ButtonAct_PowerUse);
@@ -216,7 +218,7 @@ public class StageTests
 	public void BossTimerRunsOutAndTheBossRunsAway()
 	{
 		var s = StageScene.Build(new[] { 1 }).Start();
-		var ui = Scene.Add<BossHPGaugeUI>("bossHp", g => { g.gaugeObj = new GameObject(); g.gauge = New<Transform>(); g.bossTimeObj = new GameObject(); g.secText = New<Text>(); g.msText = New<Text>(); });
+		var ui = Scene.Add<BossHPGaugeUI>("bossHp", g => { g.gaugeObj = new GameObject(); g.gauge = new GameObject().transform; g.bossTimeObj = new GameObject(); g.secText = New<Text>(); g.msText = New<Text>(); });
 		Until(() => s.Boss != null);
 		Assert.True(ui.gaugeObj.activeSelf);
 		var boss = s.Boss;
