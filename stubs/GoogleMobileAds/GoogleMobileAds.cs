@@ -6,11 +6,10 @@ using UnityEngine;
 
 namespace GoogleMobileAds.Api
 {
-	public enum AdPosition { Top, Bottom, TopLeft, TopRight, BottomLeft, BottomRight, Center }
+	public enum AdPosition { Top, Bottom, Center }
 
 	public class AdSize
 	{
-		public static readonly AdSize Banner = new AdSize(320, 50);
 		public static readonly AdSize MediumRectangle = new AdSize(300, 250);
 		public static readonly AdSize SmartBanner = new AdSize(0, 0);
 		public int Width { get; }
@@ -28,26 +27,15 @@ namespace GoogleMobileAds.Api
 		}
 	}
 
-	public class AdFailedToLoadEventArgs : EventArgs
-	{
-		public string Message { get; set; }
-	}
-
-	public class Reward : EventArgs
-	{
-		public string Type { get; set; }
-		public double Amount { get; set; }
-	}
+	public class Reward : EventArgs { }
 
 	public class BannerView
 	{
-		readonly string adUnitId, what;
+		readonly string what;
 		public event EventHandler<EventArgs> OnAdLoaded;
-		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
 		public BannerView(string adUnitId, AdSize adSize, AdPosition position)
 		{
-			this.adUnitId = adUnitId;
 			what = "[AdMob] banner " + adSize + " at " + position + " (" + adUnitId + ")";
 		}
 
@@ -67,7 +55,6 @@ namespace GoogleMobileAds.Api
 		readonly string adUnitId;
 		bool loaded;
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
-		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 
 		public InterstitialAd(string adUnitId) { this.adUnitId = adUnitId; }
 
@@ -97,7 +84,6 @@ namespace GoogleMobileAds.Api
 		public static RewardBasedVideoAd Instance { get; } = new RewardBasedVideoAd();
 		string adUnitId;
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdStarted, OnAdClosed;
-		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 		public event EventHandler<Reward> OnAdRewarded;
 
 		RewardBasedVideoAd() { }
@@ -118,7 +104,7 @@ namespace GoogleMobileAds.Api
 			adUnitId = null;
 			OnAdOpening?.Invoke(this, EventArgs.Empty);
 			OnAdStarted?.Invoke(this, EventArgs.Empty);
-			OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
+			OnAdRewarded?.Invoke(this, new Reward());
 			OnAdClosed?.Invoke(this, EventArgs.Empty);
 		}
 	}

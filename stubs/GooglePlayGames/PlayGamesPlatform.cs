@@ -55,14 +55,14 @@ namespace GooglePlayGames.BasicApi
 		}
 	}
 
-	public enum DataSource { ReadCacheOrNetwork, ReadNetworkOnly }
+	public enum DataSource { ReadCacheOrNetwork }
 }
 
 namespace GooglePlayGames.BasicApi.SavedGame
 {
-	public enum SavedGameRequestStatus { Success = 1, TimeoutError = -1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
-	public enum SelectUIStatus { SavedGameSelected = 1, UserClosedUI = 2, InternalError = -1, TimeoutError = -2, AuthenticationError = -3, BadInputError = -4 }
-	public enum ConflictResolutionStrategy { UseLongestPlaytime, UseOriginal, UseUnmerged }
+	public enum SavedGameRequestStatus { Success = 1, InternalError = -2, AuthenticationError = -3, BadInputError = -4 }
+	public enum SelectUIStatus { SavedGameSelected = 1, UserClosedUI = 2, InternalError = -1, AuthenticationError = -3 }
+	public enum ConflictResolutionStrategy { UseLongestPlaytime }
 
 	public interface ISavedGameMetadata
 	{

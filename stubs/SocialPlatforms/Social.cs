@@ -43,13 +43,11 @@ namespace UnityEngine.SocialPlatforms
 	public interface IAchievement
 	{
 		string id { get; }
-		double percentCompleted { get; }
 		bool completed { get; }
 	}
 
 	public interface IScore
 	{
-		string leaderboardID { get; }
 		long value { get; }
 	}
 

@@ -14,14 +14,10 @@ namespace UnityEngine
 		public override string name { get => gameObject?.name ?? base.name; set { if (gameObject != null) gameObject.name = value; else base.name = value; } }
 
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
-		public Component GetComponent(Type type) => gameObject.GetComponent(type);
-		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 
-		public void SendMessage(string methodName) => gameObject.SendMessage(methodName);
-		public void SendMessage(string methodName, object value) => gameObject.SendMessage(methodName, value);
 		public void SendMessage(string methodName, SendMessageOptions options) => gameObject.SendMessage(methodName, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => gameObject.SendMessage(methodName, value, options);
 	}
@@ -47,18 +43,15 @@ namespace UnityEngine
 		internal bool awoken, started, enableSent, queued;
 
 		/// <summary>Runs routine at once up to its first yield; refused (null) on an inactive object, as in Unity.</summary>
-		public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Start(this, routine, null);
+		public Coroutine StartCoroutine(IEnumerator routine) => Coroutine.Start(this, routine);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
 		public Coroutine StartCoroutine(string methodName, object value)
 		{
 			var m = Engine.FindMethod(GetType(), methodName);
 			if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
 			var routine = (IEnumerator)m.Invoke(this, m.argc == 0 ? null : new[] { value });
-			return Coroutine.Start(this, routine, methodName);
+			return Coroutine.Start(this, routine);
 		}
-		public void StopCoroutine(string methodName) { foreach (var c in Engine.routines) if (c.owner == this && c.methodName == methodName) c.done = true; }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in Engine.routines) if (c.owner == this && c.routine == routine) c.done = true; }
 		public void StopAllCoroutines() { foreach (var c in Engine.routines) if (c.owner == this) c.done = true; }
 	}
 
@@ -78,13 +71,12 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
-		internal string methodName;
 		internal bool done, endOfFrame;
 		internal int readyFrame;
 		internal double readyTime;
 		internal Coroutine waitFor, waiter;
 
-		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine, string methodName)
+		internal static Coroutine Start(MonoBehaviour owner, IEnumerator routine)
 		{
 			if (routine == null) return null;
 			if (!owner.gameObject.activeInHierarchy)
@@ -92,7 +84,7 @@ namespace UnityEngine
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
 				return null;
 			}
-			var c = new Coroutine { owner = owner, routine = routine, methodName = methodName };
+			var c = new Coroutine { owner = owner, routine = routine };
 			Engine.routines.Add(c);
 			c.Resume();
 			return c;
@@ -118,7 +110,7 @@ namespace UnityEngine
 					readyFrame = Engine.inEndOfFrame ? Time.frameCount + 1 : Time.frameCount;
 					break;
 				case Coroutine c: WaitOn(c); break;
-				case IEnumerator e: WaitOn(Start(owner, e, null)); break;
+				case IEnumerator e: WaitOn(Start(owner, e)); break;
 			}
 		}
 

@@ -76,7 +76,6 @@ namespace UnityEngine
 
 		/// <summary>Loads a registered level now (the host's first scene): as Application.LoadLevel, without waiting for the frame's end.</summary>
 		public static void LoadScene(int index) { if (RequestLoad(index) != null) LoadNow(index); }
-		public static void LoadScene(string name) => LoadScene(SceneIndex(name));
 
 		/// <summary>Makes go a prefab asset: outside the scene (no messages, not found, kept through loads),
 		/// only a source for Instantiate. Make it before adding components or parenting children to it.</summary>
@@ -98,7 +97,6 @@ namespace UnityEngine
 		public static void SetScreen(int width, int height, float dpi) { Screen.width = width; Screen.height = height; Screen.dpi = dpi; }
 		public static void SetPlatform(RuntimePlatform platform, bool isEditor) { Application.platform = platform; Application.isEditor = isEditor; }
 		public static void SetSystemLanguage(SystemLanguage language) => Application.systemLanguage = language;
-		public static void SetInternetReachability(NetworkReachability reachability) => Application.internetReachability = reachability;
 
 		// ---- inside the stand-in ----
 
@@ -120,12 +118,12 @@ namespace UnityEngine
 				if (!b.destroyed && b.gameObject.activeInHierarchy) Call(b, message, arg, true);
 		}
 
-		/// <summary>SendMessage/BroadcastMessage: every script of an active object (disabled ones too), as in Unity.</summary>
-		internal static void Send(GameObject go, string message, object arg, bool hasArg, SendMessageOptions options, bool broadcast)
+		/// <summary>SendMessage: every script of an active object (disabled ones too), as in Unity.</summary>
+		internal static void Send(GameObject go, string message, object arg, bool hasArg, SendMessageOptions options)
 		{
 			bool found = false;
 			if (go.activeInHierarchy)
-				foreach (var b in broadcast ? go.GetComponentsInChildren<MonoBehaviour>() : go.GetComponents<MonoBehaviour>())
+				foreach (var b in go.GetComponents<MonoBehaviour>())
 					if (!b.destroyed) found |= Call(b, message, arg, hasArg);
 			if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + message + " has no receiver!");
 		}

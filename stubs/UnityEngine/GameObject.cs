@@ -99,7 +99,6 @@ namespace UnityEngine
 			foreach (var c in components) if (c is T t) return t;
 			return default;
 		}
-		public Component GetComponent(Type type) => components.Find(type.IsInstanceOfType);
 		public T[] GetComponents<T>()
 		{
 			var list = new List<T>();
@@ -132,12 +131,8 @@ namespace UnityEngine
 		public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.Find(g => g.activeInHierarchy && g.tag == tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.FindAll(g => g.activeInHierarchy && g.tag == tag).ToArray();
 
-		public void SendMessage(string methodName) => Engine.Send(this, methodName, null, false, SendMessageOptions.RequireReceiver, false);
-		public void SendMessage(string methodName, object value) => Engine.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver, false);
-		public void SendMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, false, options, false);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.Send(this, methodName, value, true, options, false);
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-			=> Engine.Send(this, methodName, value, value != null, options, true);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, false, options, true);
+		public void SendMessage(string methodName, object value) => Engine.Send(this, methodName, value, true, SendMessageOptions.RequireReceiver);
+		public void SendMessage(string methodName, SendMessageOptions options) => Engine.Send(this, methodName, null, false, options);
+		public void SendMessage(string methodName, object value, SendMessageOptions options) => Engine.Send(this, methodName, value, true, options);
 	}
 }

@@ -77,10 +77,9 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		public Vector3[] positions = new Vector3[2];
-		public float startWidth = 1f, endWidth = 1f;
 		public void SetVertexCount(int n) => Array.Resize(ref positions, n);
 		public void SetPosition(int i, Vector3 p) => positions[i] = p;
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
+		public void SetWidth(float start, float end) { }
 	}
 
 	public class TrailRenderer : Renderer { public float time = 5f; }
@@ -96,17 +95,14 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public string stateName;
-		public float normalizedTime;
-		public void Play(string state, int layer, float normalizedTime) { stateName = state; this.normalizedTime = normalizedTime; }
-		public void CrossFade(string state, float transitionDuration) { stateName = state; normalizedTime = 0f; }
+		public void Play(string state, int layer, float normalizedTime) { stateName = state; }
+		public void CrossFade(string state, float transitionDuration) { stateName = state; }
 	}
 
-	public class AnimationClip : Object { public float length; }
+	public class AnimationClip : Object { }
 
 	public class AnimationState
 	{
-		public string name;
-		public AnimationClip clip;
 		public readonly List<(Transform mix, bool recursive)> mixingTransforms = new List<(Transform, bool)>();
 		public void AddMixingTransform(Transform mix, bool recursive) => mixingTransforms.Add((mix, recursive));
 	}
@@ -116,10 +112,8 @@ namespace UnityEngine
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		public AnimationClip clip;
-		public bool isPlaying;
-		public void AddClip(AnimationClip c, string newName) => states[newName] = new AnimationState { name = newName, clip = c };
 		public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : null;
-		public bool Play() => isPlaying = clip != null;
+		public bool Play() => clip != null;
 	}
 
 	public class AudioClip : Object
@@ -156,12 +150,9 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture;
 		public Rect rect;
-		public Vector2 pivot;
-		public float pixelsPerUnit;
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-			new Sprite { texture = texture, rect = rect, pivot = pivot, pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+			new Sprite { rect = rect, name = texture != null ? texture.name : "" };
 	}
 
 	public class Font : Object { public Material material = new Material(); }
@@ -182,7 +173,7 @@ namespace UnityEngine
 
 	public class CanvasGroup : Component { public float alpha = 1f; }
 
-	public class Collider : Component { public bool enabled = true; }
+	public class Collider : Component { }
 
 	public class BoxCollider : Collider
 	{

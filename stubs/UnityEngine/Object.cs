@@ -51,14 +51,10 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null, null);
-		public static Object Instantiate(Object original) => Clone(original, null, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, position, rotation, null);
-		public static Object Instantiate(Object original, Transform parent) => Clone(original, null, null, parent);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation, null);
-		public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, null, null, parent);
+		public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 
-		static Object Clone(Object original, Vector3? pos, Quaternion? rot, Transform parent)
+		static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{
 			if (Dead(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -75,12 +71,8 @@ namespace UnityEngine
 				var root = CloneTree(src, map);
 				new Copier(map).CopyAll();
 				root.name = src.name + "(Clone)";
-				if (parent != null) root.transform.SetParent(parent, false);
-				else
-				{
-					root.transform.localPosition = src.transform.position;
-					root.transform.localRotation = src.transform.rotation;
-				}
+				root.transform.localPosition = src.transform.position;
+				root.transform.localRotation = src.transform.rotation;
 				if (pos.HasValue) { root.transform.position = pos.Value; root.transform.rotation = rot.Value; }
 			}
 			finally { Engine.EndDefer(); }

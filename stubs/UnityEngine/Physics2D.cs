@@ -53,8 +53,8 @@ namespace UnityEngine
 
 		static void Send(string message, Collider2D a, Collider2D b)
 		{
-			if (!a.destroyed) Engine.Send(a.gameObject, message, b, true, SendMessageOptions.DontRequireReceiver, false);
-			if (!b.destroyed) Engine.Send(b.gameObject, message, a, true, SendMessageOptions.DontRequireReceiver, false);
+			if (!a.destroyed) Engine.Send(a.gameObject, message, b, true, SendMessageOptions.DontRequireReceiver);
+			if (!b.destroyed) Engine.Send(b.gameObject, message, a, true, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 

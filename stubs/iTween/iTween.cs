@@ -16,7 +16,7 @@ public class iTween : MonoBehaviour
 		easeInCirc, easeOutCirc, easeInOutCirc, linear, easeInBack, easeOutBack, easeInOutBack
 	}
 
-	public enum LoopType { none, loop, pingPong }
+	public enum LoopType { none, pingPong }
 
 	string kind;
 	Hashtable args;
