@@ -49,10 +49,7 @@ public class PrefabProvider : MonoBehaviour {
 	public GameObject InstancePrefab(GameObject prefab, object arg, string anchorTag) {
 		if (prefab == null)
 			return null;
-		GameObject obj = Instantiate(prefab) as GameObject;
-		Transform anchor = FindAnchor(anchorTag);
-		if (anchor != null)
-			obj.transform.SetParent(anchor, false);
+		GameObject obj = Place(prefab, anchorTag);
 		Startup(obj, arg);
 		return obj;
 	}
@@ -64,21 +61,22 @@ public class PrefabProvider : MonoBehaviour {
 		GameObject prefab = GetPrefabObject(prefabName);
 		if (prefab == null)
 			return null;
-		GameObject obj = Instantiate(prefab) as GameObject;
-		Transform anchor = FindAnchor(anchorTag);
-		if (anchor != null)
-			obj.transform.SetParent(anchor, false);
+		GameObject obj = Place(prefab, anchorTag);
 		obj.transform.localPosition = pos;
 		obj.transform.localRotation = rot;
 		Startup(obj, arg);
 		return obj;
 	}
 
-	static Transform FindAnchor(string anchorTag) {
-		if (string.IsNullOrEmpty(anchorTag))
-			return null;
-		GameObject anchor = GameObject.FindGameObjectWithTag(anchorTag);
-		return anchor == null ? null : anchor.transform;
+	/// <summary>
+	/// An instance under the object tagged anchorTag (at the root when there is none).
+	/// </summary>
+	static GameObject Place(GameObject prefab, string anchorTag) {
+		GameObject obj = Instantiate(prefab) as GameObject;
+		GameObject anchor = string.IsNullOrEmpty(anchorTag) ? null : GameObject.FindGameObjectWithTag(anchorTag);
+		if (anchor != null)
+			obj.transform.SetParent(anchor.transform, false);
+		return obj;
 	}
 
 	static void Startup(GameObject obj, object arg) {
