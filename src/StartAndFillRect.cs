@@ -4,9 +4,12 @@ public class StartAndFillRect : MonoBehaviour {
 
   public float extendSize;
 
+  void Start () {
+    RectToFill ();
+  }
+
   /// <summary>
-  /// Stretches the rect to fill its parent, with extendSize added on both axes; nothing in this
-  /// class calls it.
+  /// Stretches the rect to fill its parent, with extendSize added on both axes.
   /// </summary>
   void RectToFill () {
     RectTransform rt = transform as RectTransform;

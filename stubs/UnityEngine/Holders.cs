@@ -107,12 +107,13 @@ namespace UnityEngine
 		public void AddMixingTransform(Transform mix, bool recursive) => mixingTransforms.Add((mix, recursive));
 	}
 
-	/// <summary>Clips by name; Play starts the default clip.</summary>
+	/// <summary>The state of the clip it holds, found by the clip's name; Play starts that clip.</summary>
 	public class Animation : Behaviour
 	{
-		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		readonly Dictionary<AnimationClip, AnimationState> states = new Dictionary<AnimationClip, AnimationState>();
 		public AnimationClip clip;
-		public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : null;
+		public AnimationState this[string name] =>
+			clip == null || clip.name != name ? null : states.TryGetValue(clip, out var s) ? s : states[clip] = new AnimationState();
 		public bool Play() => clip != null;
 	}
 

@@ -177,4 +177,26 @@ public class MotionTests
 		Assert.Equal(new[] { true, false, false, false }, Array.ConvertAll(slots, s => s.gameObject.activeSelf));
 		Assert.Empty(Engine.Errors);
 	}
+
+	[Fact]
+	public void AddMixingTransformMixesTheChildAtItsPathIntoTheClip()
+	{
+		var wave = new AnimationClip { name = "wave" };
+		var body = new GameObject("body").transform;
+		var arm = new GameObject("arm").transform;
+		arm.SetParent(body);
+		var fsm = Scene.Add<PlayMakerFSM>("robot", f =>
+		{
+			f.gameObject.AddComponent<Animation>().clip = wave;
+			body.SetParent(f.transform);
+			f.Fsm.AddState("idle").AddState("mix", new HutongGames.PlayMaker.Actions.AddMixingTransform { animationName = "wave", transform = "body/arm", recursive = false })
+				.AddGlobalTransition("MIX", "mix");
+		});
+		Engine.Step(0.02f);
+		fsm.SendEvent("MIX");
+		var anim = fsm.GetComponent<Animation>();
+		Assert.Equal(new[] { (arm, false) }, anim["wave"].mixingTransforms);
+		Assert.Null(anim["walk"]);
+		Assert.Empty(Engine.Errors);
+	}
 }

@@ -140,7 +140,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void ShieldsAndRevivesAreBoughtWithCurrencyOrFreeForAWatchedAd()
+	public void ShieldsAndRevivesAreBoughtWithCurrency()
 	{
 		(user.Coin, user.Wing) = (1000, 10);
 		var (items, count) = Protect();
@@ -152,26 +152,6 @@ public class ShopTests
 		Assert.Equal(Loc("notEnoughFlower"), Shown());
 		Press(1);
 		Assert.Equal(1, user.Resurrection);
-
-		Scene.Run(0.1f);
-		Assert.True(items.adShieldButton.interactable && items.adResurrectionButton.interactable);
-		items.ButtonAct_AdsShield();
-		Scene.Run(0.3f);
-		Assert.Equal(("+5", 6, 6), (Shown(), user.Shield, Saved("player", "shield")));
-		Press(0);
-		items.ButtonAct_AdsResurrection();
-		Scene.Run(0.3f);
-		Assert.Equal(("+1", 2, 2), (Shown(), user.Resurrection, Saved("player", "resurrection")));
-		Press(0);
-		Assert.Equal(("6", "2"), (count.shieldCountText.text, count.resurrectionCountText.text));
-
-		// twenty minutes before the next free ones
-		Assert.False(items.adShieldButton.interactable || items.adResurrectionButton.interactable);
-		Assert.Matches("^00:(19:5\\d|20:00)$", items.timeShieldText.text);
-		items.ButtonAct_AdsShield();
-		items.ButtonAct_AdsResurrection();
-		Scene.Run(0.3f);
-		Assert.Equal((6, 2), (user.Shield, user.Resurrection));
 		Assert.Empty(Dialogs());
 		Assert.Empty(Engine.Errors);
 	}

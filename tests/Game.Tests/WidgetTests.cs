@@ -31,6 +31,21 @@ public class WidgetTests
 	}
 
 	[Fact]
+	public void StartAndFillRectFillsItsParentAtStart()
+	{
+		var parent = new GameObject("panel").AddComponent<RectTransform>();
+		var fill = Scene.Add<StartAndFillRect>("fill", f =>
+		{
+			var rt = f.gameObject.AddComponent<RectTransform>();
+			(rt.sizeDelta, rt.localPosition) = (new Vector2(30, 40), new Vector3(5, 6, 0));
+			f.extendSize = 12;
+		}, parent);
+		Engine.Step(0.02f);
+		var r = (RectTransform)fill.transform;
+		Assert.Equal((new Vector2(12, 12), Vector2.zero, Vector2.one, Vector3.zero), (r.sizeDelta, r.anchorMin, r.anchorMax, r.localPosition));
+	}
+
+	[Fact]
 	public void RangeValueBeforeInsideAndAfterItsRange()
 	{
 		var r = new DCRangeValue(10, 100, 200, 300, 0, 10);
