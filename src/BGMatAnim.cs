@@ -91,6 +91,7 @@ public class BGMatAnim : MonoBehaviour
 
         sharedMat.SetTextureOffset("_MainTex", this.c1Pos);
         sharedMat.SetTextureOffset("_MainTex2", this.c2Pos);
+        sharedMat.SetTextureOffset("_Cloud", this.c3Pos);
         // Must run after the offsets are updated, or the next frame's movement delta would be
         // wrong.
         this.planeOldPos = planeTransform.position;

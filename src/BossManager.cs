@@ -256,9 +256,9 @@ public class BossManager : MonoBehaviour
                 tf.position = Vector3.Lerp(tf.position, rotatePos, speed * Time.deltaTime);
                 break;
             case 3:     // ボス退場
-                tf.Translate(Vector3.down * speed * Time.deltaTime);
-                // Translate uses local space, so Vector3.down is relative to the boss's rotation;
-                // the exit check then uses world y.
+                tf.position += Vector3.up * speed * Time.deltaTime;
+                // Moves up in world space whatever side the boss entered from, so it always
+                // reaches the world-y exit check.
                 if (tf.position.y > 13.68f)
                 {
                     order = 0;

@@ -17,6 +17,11 @@ public class BulletLevelTest : MonoBehaviour {
 
 		DataClass.Instance.userData.OnPlayerChange.OnAction += PlanesTypeChange;
 	}
+
+	void OnDestroy () {
+		if (DataClass.Instance != null)
+			DataClass.Instance.userData.OnPlayerChange.OnAction -= PlanesTypeChange;
+	}
 	
 	// Update is called once per frame
 	void Update () {
@@ -52,11 +57,10 @@ public class BulletLevelTest : MonoBehaviour {
 
 	void PlanesTypeChange(string id, int value)
 	{
-		// Switching aircraft shows level 0 and does not read or write the new plane's stored
-		// level.
+		// Switching aircraft shows the new plane's stored level.
 		if (id.Equals ("lastship")) {
 			type = value;
-			amount = 0;
+			amount = DataClass.Instance.userData.buyPlaneData[type].Primaryweaponlv;
 			Display ();
 		}
 	}

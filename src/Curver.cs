@@ -298,10 +298,9 @@ public class Curver : MonoBehaviour {
         {
             float bosDis = Vector3.Distance(bossTf.position, this.transform.position);
             if (dis > bosDis)
-            {
                 dis = bosDis;
+            else
                 bossTf = pos;
-            }
         }
         else
             bossTf = pos;

@@ -11,6 +11,8 @@ public class DCButtonToOpenURL : DCButtonToAction {
 		string targetURL=string.Empty;
 		
 		targetURL=url;
+		if (Application.platform == RuntimePlatform.IPhonePlayer)
+			targetURL=url_ios;
 	
 		
 		

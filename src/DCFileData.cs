@@ -150,6 +150,11 @@ public class DCFileData
         {
             hashtableVersionUpdate(fileBody as Hashtable, newBody as Hashtable);
         }
+
+        if (fileBody.GetType() == typeof(Dictionary<string, Hashtable>))
+        {
+            dicHashtableVersionUpdata(fileBody as Dictionary<string, Hashtable>, newBody as Dictionary<string, Hashtable>);
+        }
     }
 
     void hashtableVersionAppend(Hashtable oldData, Hashtable newData)

@@ -156,15 +156,12 @@ public static class DCFileManager
 			path_user=path;	
 		}
 		
-			try{
 			if (fileCache.ContainsKey(path_user)){
 				
 				
 				(fileCache[path_user] as DCFileData).writeTime=System.DateTime.Now;
 				EncryptAndSerialize<DCFileData>(internalPath+"/"+path_user+".bytes",fileCache[path_user] as DCFileData);
 			}
-		}
-		catch{}
 	}
 
 
@@ -180,11 +177,13 @@ public static class DCFileManager
 		
 		jbfd.writeTime=System.DateTime.Now;
 		
-			EncryptAndSerialize<DCFileData>(internalPath+"/"+path+".bytes",jbfd);
+		string path_user=string.IsNullOrEmpty(DCFileManager.userID)?path:DCFileManager.userID+path;
+		
+			EncryptAndSerialize<DCFileData>(internalPath+"/"+path_user+".bytes",jbfd);
 			
 			
 			
-			fileCache[path]=jbfd;
+			fileCache[path_user]=jbfd;
 	}
 	
 	//----------------------- DCFileData------------------------
@@ -446,7 +445,7 @@ public static class DCFileManager
 	       				
 						BinaryFormatter bf = new BinaryFormatter();
 					     bf.Serialize(cryptoStream, fileCache[path_user] as DCFileData);
-						
+						cryptoStream.FlushFinalBlock();
 						
 						return outStream.ToArray();
 					}
@@ -557,11 +556,7 @@ public static class DCFileManager
 		
 		if (oldFileData.version>=newFileData.version) return;
 		
-		try{
-			oldFileData.versionControl(newFileData);
-		}catch{
-			
-		}
+		oldFileData.versionControl(newFileData);
 
 	}
 

@@ -78,14 +78,14 @@ public class DCFontReplace : MonoBehaviour {
 			if(local!=null||pre!=null) {
 				// A matching opt entry on this component wins over AppData's entry; a zero or
 				// negative scale or spacing falls through to the next source.
-				lbl.font = pre!=null&&pre.font!=null?pre.font:local.font;
-				lbl.lineSpacing=pre!=null&&pre.defaultLineSpacing>0?pre.defaultLineSpacing:local.defaultLineSpacing>0?local.defaultLineSpacing:defaultLineSpace;
+				lbl.font = pre!=null&&pre.font!=null?pre.font:local!=null?local.font:defaultFont;
+				lbl.lineSpacing=pre!=null&&pre.defaultLineSpacing>0?pre.defaultLineSpacing:local!=null&&local.defaultLineSpacing>0?local.defaultLineSpacing:defaultLineSpace;
 				// Example: defaultSize 30 with scale 0.5 gives fontSize 15; with no positive scale
 				// from either source the size stays 30.
-				lbl.fontSize = Mathf.FloorToInt(defaultSize*(pre!=null&&pre.defaultFontScale>0?pre.defaultFontScale:local.defaultFontScale>0?local.defaultFontScale:1.0f));
+				lbl.fontSize = Mathf.FloorToInt(defaultSize*(pre!=null&&pre.defaultFontScale>0?pre.defaultFontScale:local!=null&&local.defaultFontScale>0?local.defaultFontScale:1.0f));
 
 				if(lbl.resizeTextForBestFit) {
-					lbl.resizeTextMaxSize= Mathf.FloorToInt(defaultSize*(pre!=null&&pre.defaultFontScale>0?pre.defaultFontScale:local.defaultFontScale>0?local.defaultFontScale:1.0f));
+					lbl.resizeTextMaxSize= Mathf.FloorToInt(defaultSize*(pre!=null&&pre.defaultFontScale>0?pre.defaultFontScale:local!=null&&local.defaultFontScale>0?local.defaultFontScale:1.0f));
 				}
 			}
 		}

@@ -54,7 +54,7 @@ public class DCFontReplaceTextMesh : MonoBehaviour {
 			if(local!=null||pre!=null) {
 				// A matching opt entry's font takes priority over AppData's entry for the
 				// language.
-				lbl.font = pre!=null&&pre.font!=null?pre.font:local.font;
+				lbl.font = pre!=null&&pre.font!=null?pre.font:local!=null?local.font:defaultFont;
 				GetComponent<MeshRenderer>().sharedMaterial = lbl.font.material;
 			}
 		}

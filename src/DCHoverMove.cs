@@ -71,29 +71,27 @@ public class DCHoverMove : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The offset is clamped so world y stays within lowLimit..upperLimit; the upper limit is
-	/// checked first, so the lower one wins if they conflict.
+	/// The offset is clamped so the path's local y stays within lowLimit..upperLimit; the upper limit
+	/// is checked first, so the lower one wins if they conflict.
 	/// </summary>
 	private float
 	GetRandomYPos()
 	{
-		// The limits use the current world y, while the offset is applied to the local start
-		// position.
 		float randy = Random.Range(-range, range);
 
 		if (useLimit)
 		{
-			if (transform.position.y + randy > upperLimit)
+			if (initPos.y + randy > upperLimit)
 			{
-				randy = upperLimit - transform.position.y;
+				randy = upperLimit - initPos.y;
 			}
 		}
 
 		if (useLimit)
 		{
-			if (transform.position.y + randy < lowLimit)
+			if (initPos.y + randy < lowLimit)
 			{
-				randy = lowLimit - transform.position.y;
+				randy = lowLimit - initPos.y;
 			}
 		}
 

@@ -21,9 +21,8 @@ public class DCHoverMoveRect : MonoBehaviour
 	Awake()
 	{
 		var  rectTransform = (transform as RectTransform);
-		// The first start point is the anchored position, but a re-enable reads localPosition
-		// instead.
-		initPos = rectTransform.anchoredPosition;
+		// The start point is the local position, the space the tween moves in.
+		initPos = rectTransform.localPosition;
 	}
 
 	void

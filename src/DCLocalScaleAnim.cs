@@ -65,7 +65,8 @@ public class DCLocalScaleAnim : MonoBehaviour {
 		// captured in Awake; unchosen axes keep their current scale.
 		anchorTransform.localScale = new Vector3(x ? scaleByInitScale ? val * initScale.x : val : anchor.transform.localScale.x, y ? scaleByInitScale ? val * initScale.y :  val : anchor.transform.localScale.y, z ? scaleByInitScale ? val * initScale.z : val : anchor.transform.localScale.z);
 
-		endTime = ignoreTimeScale ? Time.realtimeSinceStartup + animLength : Time.time + animLength;
+		// startTime already holds the delay and the random phase; animLength holds the delay too.
+		endTime = startTime - startDelay + animLength;
 	}
 	
 	private void Update() {

@@ -46,7 +46,7 @@ public class DCObject : MonoBehaviour {
 
 	public virtual IEnumerator StartupCoroutine() {
 		yield return new WaitForEndOfFrame();
-		gameObject.SetActive(false);
+		gameObject.SetActive(true);
 	}
 	
 	public virtual IEnumerator QuitCoroutine() {

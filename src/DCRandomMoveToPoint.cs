@@ -61,9 +61,9 @@ public class DCRandomMoveToPoint : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		// A positive startTime means a move is pending; setting it to -1 makes the move start only
-		// once per enable.
-		if (startTime > 0 && Time.time > startTime + startDelay) {
+		// A startTime of 0 or more means a move is pending; setting it to -1 makes the move start
+		// only once per enable.
+		if (startTime >= 0 && Time.time > startTime + startDelay) {
 			startTime = -1; // not starting;
 			StartMove();
 		}

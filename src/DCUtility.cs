@@ -85,12 +85,13 @@ public static class DCUtility
     /// </summary>
     public static Vector3 getRandomPosFromCollider(BoxCollider collider)
     {
-        var centerPos = new Vector3(collider.center.x * collider.transform.lossyScale.x, collider.center.y * collider.transform.lossyScale.y, collider.center.z * collider.transform.lossyScale.z) + collider.transform.position;
+        var centerPos = collider.transform.rotation * new Vector3(collider.center.x * collider.transform.lossyScale.x, collider.center.y * collider.transform.lossyScale.y, collider.center.z * collider.transform.lossyScale.z) + collider.transform.position;
         var size = new Vector3(collider.size.x * collider.transform.lossyScale.x, collider.size.y * collider.transform.lossyScale.y, collider.size.z * collider.transform.lossyScale.z);
 
         var calcPos = new Vector3( UnityEngine.Random.Range(size.x / -2f, size.x /2f) , UnityEngine.Random.Range(size.y / -2f, size.y /2f), UnityEngine.Random.Range(size.z / -2f, size.z /2f));
 
-        // Only the random offset is rotated, so the sampled box follows the transform's rotation.
+        // The random offset is rotated like the centre offset, so the sampled box follows the
+        // transform's rotation.
         calcPos = collider.transform.rotation * calcPos;
         return centerPos + calcPos;
     }
@@ -291,8 +292,7 @@ public static class DCUtility
     {
         var prefix = getPreFixOfNumberdString(str);
 
-        // Replace removes every occurrence of the prefix, not just the leading one.
-        var fix = str.Replace(prefix, string.Empty);
+        var fix = str.Substring(prefix.Length);
 
         try
         {
@@ -309,7 +309,7 @@ public static class DCUtility
         var prefix = getPreFixOfNumberdString(str, exceptString);
 
         str = Regex.Replace(str,exceptString, string.Empty);
-        var fix = str.Replace(prefix, string.Empty);
+        var fix = str.Substring(prefix.Length);
 
         try
         {
@@ -905,14 +905,14 @@ public static class DCUtility
             {
                 return "-th";
             }
-            switch (num)
+            switch (num % 100 / 10 == 1 ? 0 : num % 10)
             {
             case 1:
-                return highWord ? "1ST" : "1st";
+                return highWord ? string.Format("{0}ST",num) : string.Format("{0}st",num);
             case 2:
-                return highWord ? "2ND" : "2nd";
+                return highWord ? string.Format("{0}ND",num) : string.Format("{0}nd",num);
             case 3:
-                return highWord ? "3RD" : "3rd";
+                return highWord ? string.Format("{0}RD",num) : string.Format("{0}rd",num);
             default:
                 return  highWord ? string.Format("{0}TH",num) : string.Format("{0}th",num);
             }
@@ -939,14 +939,14 @@ public static class DCUtility
 
     public static string numberToOrdinary(int num, string color1, string color2, bool capital = false)
     {
-        switch (num)
+        switch (num % 100 / 10 == 1 ? 0 : num % 10)
         {
         case 1:
-            return capital ? string.Format("<color={0}>1</color><color={1}>ST</color>", color1, color2) : string.Format("<color={0}>1</color><color={1}>st</color>", color1, color2);
+            return capital ? string.Format("<color={0}>{1}</color><color={2}>ST</color>", color1, num.ToString("N0"), color2) : string.Format("<color={0}>{1}</color><color={2}>st</color>", color1, num.ToString("N0"), color2);
         case 2:
-            return capital ? string.Format("<color={0}>2</color><color={1}>ND</color>", color1, color2) : string.Format("<color={0}>2</color><color={1}>nd</color>", color1, color2);
+            return capital ? string.Format("<color={0}>{1}</color><color={2}>ND</color>", color1, num.ToString("N0"), color2) : string.Format("<color={0}>{1}</color><color={2}>nd</color>", color1, num.ToString("N0"), color2);
         case 3:
-            return capital ? string.Format("<color={0}>3</color><color={1}>RD</color>", color1, color2) : string.Format("<color={0}>3</color><color={1}>rd</color>", color1, color2);
+            return capital ? string.Format("<color={0}>{1}</color><color={2}>RD</color>", color1, num.ToString("N0"), color2) : string.Format("<color={0}>{1}</color><color={2}>rd</color>", color1, num.ToString("N0"), color2);
         default:
             return capital ? string.Format("<color={0}>{1}</color><color={2}>TH</color>", color1, num.ToString("N0"), color2)
                             : string.Format("<color={0}>{1}</color><color={2}>th</color>", color1, num.ToString("N0"), color2);
@@ -980,14 +980,14 @@ public static class DCUtility
 
     public static string numberToOrdinary(int num, bool capital = false)
     {
-        switch (num)
+        switch (num % 100 / 10 == 1 ? 0 : num % 10)
         {
         case 1:
-            return capital ? "1ST" : "1st";
+            return capital ? string.Format("{0}ST", num) : string.Format("{0}st", num);
         case 2:
-            return capital ? "2ND" : "2nd";
+            return capital ? string.Format("{0}ND", num) : string.Format("{0}nd", num);
         case 3:
-            return capital ? "3RD" : "3rd";
+            return capital ? string.Format("{0}RD", num) : string.Format("{0}rd", num);
         default:
             return capital ? string.Format("{0}TH", num) : string.Format("{0}th", num);
         }

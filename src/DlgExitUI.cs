@@ -41,7 +41,7 @@ public class DlgExitUI : MonoBehaviour {
 			Rect rect = new Rect(0, 0,  bannerView.width,  bannerView.height);
 			
 			// The pivot is the bottom-left corner, at 100 pixels per unit.
-			adView.sprite = Sprite.Create(bannerView, rect, new Vector2(0, 0), 0.01f);
+			adView.sprite = Sprite.Create(bannerView, rect, new Vector2(0, 0), 100f);
 			con.text =  con1;
 			
 			

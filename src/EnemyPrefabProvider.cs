@@ -40,8 +40,8 @@ public class EnemyPrefabProvider : MonoBehaviour {
 			int random = 85 - DataClass.Instance.gameData.GameStage;
 
 			// Otherwise another type is picked uniformly, since the int Random.Range excludes its
-			// maximum.
-			int random1 = Random.Range (0, 100) < random ? 0 : Random.Range (1, stageEnemy [stage].enemy.Length);
+			// maximum; a stage with one type always gets it.
+			int random1 = Random.Range (0, 100) < random || stageEnemy [stage].enemy.Length == 1 ? 0 : Random.Range (1, stageEnemy [stage].enemy.Length);
 			return stageEnemy [stage].enemy [random1];
 		}
 		return null;

@@ -113,7 +113,7 @@ public class GameResultUI : MonoBehaviour {
 			if(gameData.GameStage < 43)
 			{
 				userData.stageData[gameData.GameStage+1].On = 1;
-				userData.Laststage ++;
+				userData.Laststage = gameData.GameStage + 1;
 			}
 
 			int recordPlayTime = userData.stageData[gameData.GameStage].hour*3600 + userData.stageData[gameData.GameStage].minute*60 + userData.stageData[gameData.GameStage].second;

@@ -56,12 +56,12 @@ public class NTPTime : MonoBehaviour {
       yield return null;
     }
 
-    if (string.IsNullOrEmpty(www.error) && !failed) {
-      // Takes the digits inside time="..." from the reply; the value is divided by 1000 before
-      // being added as milliseconds.
-      string time = Regex.Match(www.text,
-                                @"(?<=\btime="")[^""]*").Value;
-      double milliseconds = Convert.ToInt64(time) / 1000.0;
+    long micros = 0;
+    // Takes the digits inside time="..." from the reply; the value is divided by 1000 before
+    // being added as milliseconds. A reply without them counts as failed.
+    if (string.IsNullOrEmpty(www.error) && !failed &&
+        long.TryParse(Regex.Match(www.text, @"(?<=\btime="")[^""]*").Value, out micros)) {
+      double milliseconds = micros / 1000.0;
 
       dateTime = new System.DateTime(1970, 1, 1).AddMilliseconds(milliseconds).ToLocalTime();
       isReady = true;

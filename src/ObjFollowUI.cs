@@ -25,8 +25,7 @@ public class ObjFollowUI : MonoBehaviour {
 	}
 	
 	void OnEnable () {
-		// Without DataClass.Instance the cameras are not looked up, so Update needs them found
-		// earlier.
+		// Without DataClass.Instance the cameras are not looked up here; Update finds them.
 		if(DataClass.Instance == null) {
 			return;
 		}
@@ -41,6 +40,9 @@ public class ObjFollowUI : MonoBehaviour {
 	void Update () {
 		if(targetTransform == null) {
 			return;
+		}
+		if(mainCam == null) {
+			SetCam();
 		}
 		Vector3 screenPos = mainCam.WorldToViewportPoint(targetTransform.position);
 		myTrans.position = uiCam.ViewportToWorldPoint(screenPos);

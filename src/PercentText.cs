@@ -31,7 +31,8 @@ public class PercentText : MonoBehaviour {
       percentText.text = (string.IsNullOrEmpty(prefix) ? string.Empty : prefix) + val.ToString("p1");
     }
     else {
-      float culculValue = val * 100;
+      // Rounded to one decimal first, so the decimal digit below stays within 0..9.
+      float culculValue = Mathf.RoundToInt(val * 1000) / 10f;
       int intValue = 0;
       // Truncates toward zero, e.g. -0.123 gives -12.3, so intValue is -12 and the decimal digit
       // is 3.

@@ -79,9 +79,9 @@ public class PlayerControl: MonoBehaviour {
 				// A tap counts as a double tap only in these tutorial states, and only when it
 				// lands within touchDeltaTime of the previous tap. Otherwise it becomes the new
 				// first tap.
-				if ((DataClass.Instance.gameData.gameMode == 0 && (SettingData.Instance.tutorialStep == 1)) ||
-				    TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-right") || TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-right-2") ||
-				    TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-left") || TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-left2")) {
+				if ((DataClass.Instance.gameData.gameMode == 0 && (SettingData.Instance.tutorialStep == 1)) || (TutorialControl.Instance != null &&
+				    (TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-right") || TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-right-2") ||
+				    TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-left") || TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-left2")))) {
 					if (twoTouchTime + touchDeltaTime > Time.time) {
 						twoTouch = true;
 					} else {
@@ -127,9 +127,9 @@ public class PlayerControl: MonoBehaviour {
 							touchID = touch.fingerId;
 							dragPos = Camera.main.ScreenToWorldPoint(touch.position);
 							backPlayer = rb.position;
-							if ((DataClass.Instance.gameData.gameMode == 0 && (SettingData.Instance.tutorialStep == 1)) ||
-							    TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-right") || TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-right-2") ||
-							    TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-left") || TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-left2")) {
+							if ((DataClass.Instance.gameData.gameMode == 0 && (SettingData.Instance.tutorialStep == 1)) || (TutorialControl.Instance != null &&
+							    (TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-right") || TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-right-2") ||
+							    TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-left") || TutorialControl.Instance.fsm.ActiveStateName.Equals("wait-2Tap-left2")))) {
 								if (twoTouchTime + touchDeltaTime > Time.time) {
 									twoTouch = true;
 								} else {
@@ -153,6 +153,7 @@ public class PlayerControl: MonoBehaviour {
 							}
 						}
 						break;
+					case TouchPhase.Canceled:
 					case TouchPhase.Ended:
 						if (touchID == touch.fingerId) {
 							touchStart = false;

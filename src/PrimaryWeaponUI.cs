@@ -148,12 +148,12 @@ public class PrimaryWeaponUI : MonoBehaviour
 			// available at once.
 			lastAdsTime = DateTime.Now.AddMinutes(-15);
 
-			SettingData.Instance.lastFreeCoinVideoAd = lastAdsTime.ToString();
+			SettingData.Instance.lastFreeCoinVideoAd = lastAdsTime.ToString("o");
 		}
 		else
 		{
-			// The stored text is read back with DateTime.Parse using the current culture, as it
-			// was written.
+			// The stored text is in the round-trip format, which DateTime.Parse reads under any
+			// culture; older stamps were written in the current culture.
 			lastAdsTime = DateTime.Parse(SettingData.Instance.lastFreeCoinVideoAd);
 		}
 	}
@@ -298,8 +298,8 @@ public class PrimaryWeaponUI : MonoBehaviour
 		}
 		else 
 		{
-			// The dialog shows only the cost of the current step, not the total.
-			NotEnoughCredit.PopNotEnoughDig(planeData.primayWeaponUpgradeCost[currentLevel], NotEnoughAction);
+			// The dialog is given the summed cost of the credit that falls short.
+			NotEnoughCredit.PopNotEnoughDig(DataClass.Instance.userData.GetCredit(DCCostType.flower) < amt2 ? new DCCost(DCCostType.flower, amt2) : new DCCost(DCCostType.coin, amt1), NotEnoughAction);
 		}
 	}
 
@@ -320,7 +320,7 @@ public class PrimaryWeaponUI : MonoBehaviour
 		{
 			lastAdsTime = DateTime.Now;
 			
-			SettingData.Instance.lastFreeCoinVideoAd = lastAdsTime.ToString();
+			SettingData.Instance.lastFreeCoinVideoAd = lastAdsTime.ToString("o");
 			SettingData.SetSequreString("lastFreeCoinVideoAd", SettingData.Instance.lastFreeCoinVideoAd, SettingData.Instance.enter);
 			
 			ActiveAdButton();
@@ -361,7 +361,7 @@ public class PrimaryWeaponUI : MonoBehaviour
 				{
 					lastAdsTime = DateTime.Now;
 
-					SettingData.Instance.lastFreeCoinVideoAd = lastAdsTime.ToString();
+					SettingData.Instance.lastFreeCoinVideoAd = lastAdsTime.ToString("o");
 					SettingData.SetSequreString("lastFreeCoinVideoAd", SettingData.Instance.lastFreeCoinVideoAd, SettingData.Instance.enter);
 
 					ActiveAdButton();

@@ -95,7 +95,7 @@ public class ProtectItemUI : MonoBehaviour
 		// flow can be tested.
 		if (Application.platform == RuntimePlatform.WindowsEditor) {
 			lastShieldAdsTime = DateTime.Now;
-			SettingData.Instance.lastShieldVideoAd = lastShieldAdsTime.ToString();
+			SettingData.Instance.lastShieldVideoAd = lastShieldAdsTime.ToString("o");
 			SettingData.SetSequreString("lastShieldVideoAd", SettingData.Instance.lastShieldVideoAd, SettingData.Instance.enter);
 			ActiveShieldAdButton();
 
@@ -137,7 +137,7 @@ public class ProtectItemUI : MonoBehaviour
 						// so reopening the panel keeps the lock.
 						lastShieldAdsTime = DateTime.Now;
 						
-						SettingData.Instance.lastShieldVideoAd = lastShieldAdsTime.ToString();
+						SettingData.Instance.lastShieldVideoAd = lastShieldAdsTime.ToString("o");
 						SettingData.SetSequreString("lastShieldVideoAd", SettingData.Instance.lastShieldVideoAd, SettingData.Instance.enter);
 						
 						ActiveShieldAdButton();
@@ -183,7 +183,7 @@ public class ProtectItemUI : MonoBehaviour
 						if (success) {
 							lastResurrectionAdsTime = DateTime.Now;
 							
-							SettingData.Instance.lastResurrectionVideoAd = lastResurrectionAdsTime.ToString();
+							SettingData.Instance.lastResurrectionVideoAd = lastResurrectionAdsTime.ToString("o");
 							SettingData.SetSequreString("lastResurrectionVideoAd", SettingData.Instance.lastResurrectionVideoAd, SettingData.Instance.enter);
 							
 							ActiveResurrectionAdButton();
@@ -220,16 +220,17 @@ public class ProtectItemUI : MonoBehaviour
 		if (string.IsNullOrEmpty(SettingData.Instance.lastShieldVideoAd)) {
 			lastShieldAdsTime = DateTime.Now.AddMinutes(-20f);
 			
-			SettingData.Instance.lastShieldVideoAd = lastShieldAdsTime.ToString();
+			SettingData.Instance.lastShieldVideoAd = lastShieldAdsTime.ToString("o");
 		} else {
-			// DateTime.Parse uses the current culture, matching the ToString that wrote the value.
+			// Stamps are written in the round-trip format, which DateTime.Parse reads under any culture;
+			// older stamps were written in the current culture.
 			lastShieldAdsTime = DateTime.Parse(SettingData.Instance.lastShieldVideoAd);
 		}
 		
 		if (string.IsNullOrEmpty(SettingData.Instance.lastResurrectionVideoAd)) {
 			lastResurrectionAdsTime = DateTime.Now.AddMinutes(-20f);
 			
-			SettingData.Instance.lastResurrectionVideoAd = lastResurrectionAdsTime.ToString();
+			SettingData.Instance.lastResurrectionVideoAd = lastResurrectionAdsTime.ToString("o");
 		} else {
 			lastResurrectionAdsTime = DateTime.Parse(SettingData.Instance.lastResurrectionVideoAd);
 		}

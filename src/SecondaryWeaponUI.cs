@@ -128,7 +128,7 @@ public class SecondaryWeaponUI : MonoBehaviour {
         if (string.IsNullOrEmpty(SettingData.Instance.lastFreeCoinVideoAd2))
         {
             lastAdsTime = DateTime.Now.AddMinutes(-15);
-            SettingData.Instance.lastFreeCoinVideoAd2 = lastAdsTime.ToString();
+            SettingData.Instance.lastFreeCoinVideoAd2 = lastAdsTime.ToString("o");
         }
         else
         {
@@ -254,8 +254,8 @@ public class SecondaryWeaponUI : MonoBehaviour {
         }
         else
         {
-            // The dialog is given only the next single step's cost, not the total.
-            NotEnoughCredit.PopNotEnoughDig(planeData.secondaryWeaponUpgradeCost[currentLevel], NotEnoughAction);
+            // The dialog is given the summed cost of the credit that falls short.
+            NotEnoughCredit.PopNotEnoughDig(DataClass.Instance.userData.GetCredit(DCCostType.flower) < flower ? new DCCost(DCCostType.flower, flower) : new DCCost(DCCostType.coin, coin), NotEnoughAction);
         }
     }
 
@@ -274,7 +274,7 @@ public class SecondaryWeaponUI : MonoBehaviour {
         if (Application.platform == RuntimePlatform.WindowsEditor)
         {
             lastAdsTime = DateTime.Now;
-            SettingData.Instance.lastFreeCoinVideoAd2 = lastAdsTime.ToString();
+            SettingData.Instance.lastFreeCoinVideoAd2 = lastAdsTime.ToString("o");
             SettingData.SetSequreString("lastFreeCoinVideoAd2", SettingData.Instance.lastFreeCoinVideoAd2, SettingData.Instance.enter);
 
             ActiveAdButton();
@@ -310,7 +310,7 @@ public class SecondaryWeaponUI : MonoBehaviour {
                         // This restarts the 15-minute cooldown. The time is stored as a string and
                         // parsed back in SetInterstitalTimer.
                         lastAdsTime = DateTime.Now;
-                        SettingData.Instance.lastFreeCoinVideoAd2 = lastAdsTime.ToString();
+                        SettingData.Instance.lastFreeCoinVideoAd2 = lastAdsTime.ToString("o");
                         SettingData.SetSequreString("lastFreeCoinVideoAd2", SettingData.Instance.lastFreeCoinVideoAd2, SettingData.Instance.enter);
 
                         ActiveAdButton();

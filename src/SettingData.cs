@@ -349,7 +349,7 @@ public class SettingData : MonoBehaviour
     {
         if (string.IsNullOrEmpty(lastAttendanceDay))
         {
-            lastAttendanceDay = System.DateTime.Today.ToString();
+            lastAttendanceDay = System.DateTime.Today.ToString("o");
             SaveSetting();
             return;
         }
@@ -359,7 +359,7 @@ public class SettingData : MonoBehaviour
 
         if (result > 0)
         {
-            lastAttendanceDay = System.DateTime.Today.ToString();
+            lastAttendanceDay = System.DateTime.Today.ToString("o");
             SaveSetting();
         }
     }

@@ -46,7 +46,7 @@ public class ShopUI : MonoBehaviour
 		if (string.IsNullOrEmpty(SettingData.Instance.lastShopInterstitalAd)) {
 			lastInterstitalShowTime = DateTime.Now.AddMinutes(-60);
 			
-			SettingData.Instance.lastShopInterstitalAd = lastInterstitalShowTime.ToString();
+			SettingData.Instance.lastShopInterstitalAd = lastInterstitalShowTime.ToString("o");
 		} else {
 			lastInterstitalShowTime = DateTime.Parse(SettingData.Instance.lastShopInterstitalAd);
 		}
@@ -127,7 +127,7 @@ public class ShopUI : MonoBehaviour
 		lastInterstitalShowTime = DateTime.Now;
 		
 		//Save
-		SettingData.Instance.lastShopInterstitalAd = lastInterstitalShowTime.ToString();
+		SettingData.Instance.lastShopInterstitalAd = lastInterstitalShowTime.ToString("o");
 		SettingData.SetSequreString("lastShopInterstitalAd", SettingData.Instance.lastShopInterstitalAd, SettingData.Instance.enter);
 		
 		ActiveAdButton();

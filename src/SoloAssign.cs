@@ -6,12 +6,13 @@ public class SoloAssign : MonoBehaviour {
 	void OnEnable () {
 		SoloUIManager.PushUI(soloName, gameObject);
 
-		SoloUIManager sui = SoloUIManager.dict[soloName];
-		sui.OnUIIsInArea.doAction(true);
+		SoloUIManager.dict.TryGetValue(soloName, out SoloUIManager sui);
+		if (sui != null)
+			sui.OnUIIsInArea.doAction(true);
     }
 	
 	void OnDisable () {
-		SoloUIManager sui = SoloUIManager.dict[soloName];
+		SoloUIManager.dict.TryGetValue(soloName, out SoloUIManager sui);
 		if (sui != null) {
 			// Only the area's current panel clears the area flag; a panel that was already
 			// replaced must not.

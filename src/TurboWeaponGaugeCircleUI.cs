@@ -79,6 +79,12 @@ public class TurboWeaponGaugeCircleUI : MonoBehaviour
 		PlayerControl.Instance.OnPlayerRestart.OnAction += OnTurboEnd;
 	}
 
+	void OnDisable()
+	{
+		if (PlayerControl.Instance != null)
+			PlayerControl.Instance.OnPlayerRestart.OnAction -= OnTurboEnd;
+	}
+
 	void Update()
 	{
 		if (PlayerControl.Instance == null || !PlayerControl.Instance.IsControll)

@@ -71,13 +71,15 @@ public class DebugPanelTests
 		Assert.Equal(0, user.buyPlaneData[1].Primaryweaponlv);
 		Assert.Equal("총알레벨 : 0", Shown(bullet));
 
-		// another ship: the level panels show 0 and write that ship's levels
+		// another ship: the level panels show and step that ship's saved levels
+		(user.buyPlaneData[2].Primaryweaponlv, user.buyPlaneData[2].Secondlyweaponlv) = (4, 3);
 		type.ButtonAct_Right();
 		Assert.Equal(2, user.Lastship);
 		Assert.Equal(1, over.n);
-		Assert.Equal("미사일레벨 : 0", Shown(missile));
+		Assert.Equal(("총알레벨 : 4", "미사일레벨 : 3"), (Shown(bullet), Shown(missile)));
 		bullet.ButtonAct_Right();
-		Assert.Equal((1, 0), (user.buyPlaneData[2].Primaryweaponlv, user.buyPlaneData[1].Primaryweaponlv));
+		missile.ButtonAct_Right();
+		Assert.Equal((5, 4, 0), (user.buyPlaneData[2].Primaryweaponlv, user.buyPlaneData[2].Secondlyweaponlv, user.buyPlaneData[1].Primaryweaponlv));
 
 		Press(type.ButtonAct_Left, 3); // 1, 0, then round to 5
 		Assert.Equal(5, user.Lastship);

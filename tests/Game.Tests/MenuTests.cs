@@ -49,7 +49,7 @@ public class MenuTests
 		user.Lastship = 2;
 		user.buyPlaneData[2].Plane = 13; // a trial plane with 3 plays left
 		var (chapter, stage) = StagePanels();
-		Assert.Equal(DateTime.Today.ToString(), SettingData.Instance.lastAttendanceDay);
+		Assert.Equal(DateTime.Today.ToString("o"), SettingData.Instance.lastAttendanceDay);
 		Assert.Equal("Stage<size=60><color=yellow> 1</color></size>", stage.stageNumText.text);
 
 		chapter.ButtonAct_Tab(1);
@@ -235,6 +235,6 @@ public class MenuTests
 		Again(Run(20, clear: 0, seconds: 30, score: 40)); // lost: no bonus, nothing opened
 		Assert.Equal(new[] { "0:30", "0", "+330", "+0", "+0" }, Texts(r));
 		Assert.Equal((0, 0, 3), (user.stageData[21].On, user.stageData[20].score, user.Wing));
-		Assert.Equal(7, user.Laststage);
+		Assert.Equal(6, user.Laststage); // the stage after 5, however often 5 is cleared
 	}
 }

@@ -15,7 +15,6 @@ public class MotionTests
 	[Fact]
 	public void TweenedComponentsWanderWithinTheirRange()
 	{
-		Engine.Step(0.02f); // DCRandomMoveToPoint waits from a start time above 0
 		var hover = At<DCHoverMove>(new Vector3(2, 3, 0), h => { h.range = 1; h.speed = 4; h.x = h.y = true; });
 		var rect = Scene.Add<DCHoverMoveRect>("rect", h =>
 		{
@@ -49,6 +48,16 @@ public class MotionTests
 		Assert.InRange(Math.Min(rot.transform.localEulerAngles.z, 360 - rot.transform.localEulerAngles.z), 0f, 30.01f);
 		Assert.NotNull(rot.GetComponent<iTween>()); // looping: a new turn after each one
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void RandomPointOfARotatedBoxColliderTurnsItsCentreOffsetToo()
+	{
+		var box = new GameObject("box").AddComponent<BoxCollider>();
+		box.transform.position = new Vector3(5, 0, 0);
+		box.transform.rotation = Quaternion.Euler(0, 0, 90);
+		box.center = new Vector3(2, 0, 0); box.size = Vector3.zero;
+		Assert.True(Vector3.Distance(new Vector3(5, 2, 0), DCUtility.getRandomPosFromCollider(box)) < 1e-4f);
 	}
 
 	[Fact]

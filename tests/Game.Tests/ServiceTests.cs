@@ -438,6 +438,21 @@ public class ServiceTests : IDisposable
 		Assert.StartsWith("X now : ", text);
 		var shown = DateTime.Parse(text.Substring(8, text.IndexOf('\n') - 8));
 		Assert.InRange((DateTime.Now - shown).TotalSeconds, -2, 5);
+
+		// a server that answers without a time
+		using var noTime = new TcpListener(IPAddress.Loopback, 0);
+		noTime.Start();
+		_ = System.Threading.Tasks.Task.Run(() =>
+		{
+			using var client = noTime.AcceptTcpClient();
+			var stream = client.GetStream();
+			var reader = new StreamReader(stream);
+			while (!string.IsNullOrEmpty(reader.ReadLine())) { }
+			var reply = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 22\r\nConnection: close\r\n\r\n<timestamp delay=\"0\"/>");
+			stream.Write(reply, 0, reply.Length);
+		});
+		Assert.StartsWith("X now : ", AskTime("http://127.0.0.1:" + ((IPEndPoint)noTime.LocalEndpoint).Port + "/"));
+		Assert.True(NTPTime.Instance.isReady);
 	}
 
 	/// <summary>Presses NTPTimeTest's button with http_proxy at proxy, runs frames until the answer

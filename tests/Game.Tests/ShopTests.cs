@@ -156,6 +156,24 @@ public class ShopTests
 		Assert.Empty(Engine.Errors);
 	}
 
+	[Fact]
+	public void AdTimersStillReadAfterTheDeviceLanguageChanges()
+	{
+		var was = System.Globalization.CultureInfo.CurrentCulture;
+		try
+		{
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("ko-KR");
+			var (items, _) = Protect(); // no stamps yet: the panel stores them 20 minutes back
+			items.gameObject.SetActive(false);
+			System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("en-US");
+			items.gameObject.SetActive(true);
+			Engine.Step(0.02f);
+			Assert.True(items.adShieldButton.interactable && items.adResurrectionButton.interactable);
+			Assert.Empty(Engine.Errors);
+		}
+		finally { System.Globalization.CultureInfo.CurrentCulture = was; }
+	}
+
 	static PercentText Percent() { var p = Ui<PercentText>(); p.percentText = Ui<Text>(); return p; }
 
 	static (DodgeItemUI, DodgeItemSimpleSlot) Gems()
@@ -209,6 +227,18 @@ public class ShopTests
 		Assert.Equal(new[] { 50, 10, 10, 10, 10, 10 }, Slots(user));
 		Assert.Equal(500, user.Coin);
 		Assert.Contains(Loc("NotEnoughSlot"), Toasts());
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ADodgeBonusJustBelowAWholePercentShowsTheWholePercent()
+	{
+		user.Coin = 8000;
+		var (gems, _) = Gems();
+		gems.dodgeBonusText.lowTextSize = 30; // the decimal in small type
+		foreach (int grade in new[] { 5, 5, 3, 3 }) gems.ButtonAct_BuyDodgeItem(grade - 1);
+		Assert.Equal(0.8f, gems.dodgeBonusText.Val, 4); // 0.79999995 in floats
+		Assert.Equal("80<size=30>%</size>", gems.dodgeBonusText.percentText.text);
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -44,6 +44,16 @@ public class StageTests : IDisposable
 	}
 
 	[Fact]
+	public void AStageWithOneEnemyTypeAlwaysGetsThatType()
+	{
+		StageScene.Build(new[] { 1 });
+		var only = EnemyPrefabProvider.Instance.stageEnemy[0].enemy[0];
+		EnemyPrefabProvider.Instance.stageEnemy[0].enemy = new[] { only };
+		for (int i = 0; i < 200; i++) Assert.Same(only, EnemyPrefabProvider.Instance.GetStageEnemy(0)); // stage 0: 15 % of rolls fail
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void BossFiresEachFireType()
 	{
 		Func<BossFireType, string, BossFire> f = (t, n) => new BossFire { fireInterval = 2, fireType = t, fireName = n };
@@ -113,6 +123,24 @@ public class StageTests : IDisposable
 		Touch(TouchPhase.Began, 500, 500); Touch(TouchPhase.Ended, 500, 500);
 		Scene.Run(1f);
 		Assert.Equal(90, s.plane.transform.eulerAngles.z, 3); // two taps 0.5 s apart are not a double tap
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void WithoutATutorialTouchAndEditorMouseSteerThePlane()
+	{
+		var s = StageScene.Build(new[] { 1 });
+		SettingData.Instance.tutorialStep = 0; TutorialControl.Instance = null; // a normal game before the tutorial: no tutorial in the scene
+		s.game.AppearPlane(); Scene.Run(1.1f);
+		s.game.SetCameraFollowMove(false);
+		Touch(TouchPhase.Began, 360, 640);
+		Touch(TouchPhase.Moved, 360 + 128, 640);
+		Touch(TouchPhase.Ended, 360 + 128, 640);
+		Near(new Vector3(1, -3, 0), s.plane.transform.position);
+		Engine.SetPlatform(RuntimePlatform.WindowsEditor, true); // in the editor the mouse drags
+		Engine.SetMousePosition(new Vector3(360, 640, 0)); Engine.SetMouseButton(0, true); Engine.Step(0.02f);
+		Engine.SetMousePosition(new Vector3(360 - 128, 640, 0)); Engine.Step(0.02f);
+		Near(new Vector3(0, -3, 0), s.plane.transform.position);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -215,6 +243,24 @@ public class StageTests : IDisposable
 	}
 
 	[Fact]
+	public void TheBeamStopsAtTheNearerOfTwoBossesAndComesBackWhenItLeaves()
+	{
+		var s = StageScene.Build(new[] { 1 }).Start();
+		s.laser.gameObject.SetActive(true);
+		Engine.Step(0.02f);
+		Transform At(float y) { var t = new GameObject("boss").transform; t.position = s.laser.transform.position + new Vector3(0, y, 0); return t; }
+		Transform near = At(3), far = At(6);
+		s.laser.LaserHit(near);
+		s.laser.LaserHit(far);
+		Engine.Step(0.02f);
+		Assert.Equal(2.5f, s.laser.obj[5].localPosition.y, 3);
+		s.laser.LaserHitEnd(near);
+		Engine.Step(0.02f);
+		Assert.Equal(10f, s.laser.obj[5].localPosition.y, 3); // full length again
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
 	public void BossTimerRunsOutAndTheBossRunsAway()
 	{
 		var s = StageScene.Build(new[] { 1 }).Start();
@@ -231,6 +277,18 @@ public class StageTests : IDisposable
 		Assert.Equal("result", s.story.fsm.ActiveStateName); // it flew off the top
 		Assert.True(boss.transform.position.y > 13.68f);
 		Assert.Empty(s.enemies.enemyObjs);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void ABossThatCameUpFromBelowAlsoRunsAwayOffTheTop()
+	{
+		var s = StageScene.Build(new[] { 4, 1 }).Start(); // pd004's mid boss enters from below
+		Until(() => s.Boss != null);
+		var boss = s.Boss;
+		s.story.fsm.SendEvent("RUNAWAY");
+		Until(() => s.story.fsm.ActiveStateName == "result");
+		Assert.True(boss.transform.position.y > 13.68f);
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -276,7 +334,7 @@ public class StageTests : IDisposable
 	public void BackgroundFollowsTheStage()
 	{
 		var s = StageScene.Build(new[] { 1 });
-		var bg = Scene.Add<BGMatAnim>("bg", b => { b.rend = b.gameObject.AddComponent<MeshRenderer>(); b.rend.sharedMaterial = new Material(); b.speed1 = new Vector2(0.1f, 0); });
+		var bg = Scene.Add<BGMatAnim>("bg", b => { b.rend = b.gameObject.AddComponent<MeshRenderer>(); b.rend.sharedMaterial = new Material(); b.speed1 = new Vector2(0.1f, 0); b.speed3 = new Vector2(0.05f, 0); });
 		Assert.Same(AppData.Instance.stageData[0].bgMAt, bg.rend.sharedMaterial);
 		s.Data.GameStage = 1;
 		Assert.Same(AppData.Instance.stageData[1].bgMAt, bg.rend.sharedMaterial);
@@ -284,6 +342,7 @@ public class StageTests : IDisposable
 		s.plane.transform.position += new Vector3(2, 0, 0);
 		Engine.Step(0.02f);
 		Assert.Equal(0.2f, AppData.Instance.stageData[1].bgMAt.offsets["_MainTex"].x, 4); // scrolls with the plane
+		Assert.Equal(0.1f, AppData.Instance.stageData[1].bgMAt.offsets["_Cloud"].x, 4); // and so does the cloud layer
 		Assert.Empty(Engine.Errors);
 	}
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -60,7 +62,7 @@ public class StartTests
 		Assert.Equal("german", Localization.language);
 		set = SettingData.Instance;
 		Assert.Equal((0f, 0.5f, 1.6f, 1, "german"), (set.musicVolume, set.effectVolume, set.sensitive, set.controlSideType, set.language));
-		Assert.Equal(DateTime.Today.ToString(), set.lastAttendanceDay);
+		Assert.Equal(DateTime.Today.ToString("o"), set.lastAttendanceDay);
 		ToMainMenu();
 		Assert.True(StartScene.Music.isPlaying);
 		Assert.Equal(0f, StartScene.Music.volume); // music volume 0: the menu music is silent
@@ -101,6 +103,33 @@ public class StartTests
 		Assert.Equal((1200, 30, 4, 9000, 1), (User.Coin, User.Wing, User.Laststage, User.stageData[3].score, User.stageData[4].On));
 		Assert.Equal(5, User.buyPlaneData[3].Primaryweaponlv);
 		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void AnUpdateOfADictionaryBodyAddsAndDropsKeysAsItsVersionAdvances()
+	{
+		var saved = new DCFileData(new Version(1, 0), "userData", DCFileVersionControlType.update, new Dictionary<string, Hashtable> { ["player"] = new Hashtable { ["coin"] = 5, ["old"] = 1 }, ["gone"] = new Hashtable() });
+		saved.versionControl(new DCFileData(new Version(2, 0), "userData", DCFileVersionControlType.update, new Dictionary<string, Hashtable> { ["player"] = new Hashtable { ["coin"] = 0, ["wing"] = 0 } }));
+		var body = (Dictionary<string, Hashtable>)saved.FileBody;
+		Assert.Equal(new[] { "player" }, body.Keys);
+		Assert.Equal((5, 0, false), ((int)body["player"]["coin"], (int)body["player"]["wing"], body["player"].ContainsKey("old")));
+		Assert.Equal(new Version(2, 0), saved.version);
+	}
+
+	[Fact]
+	public void AUsersFileReadsBackAndExportsWhole()
+	{
+		DCFileManager.userID = "u7";
+		try
+		{
+			DCFileManager.writeFileData("extra", new DCFileData("extra", "saved"));
+			Assert.Equal("saved", DCFileManager.readFileBody("extra")); // from the cache
+			typeof(DCFileManager).GetField("fileCache", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, new Hashtable());
+			Assert.Equal("saved", DCFileManager.readFileBody("extra")); // from the file
+			File.WriteAllBytes(Path.Combine(dir, "exported.bytes"), DCFileManager.ObjectToByteArray("extra"));
+			Assert.Equal("saved", DCFileManager.readDCFileBody(Path.Combine(dir, "exported.bytes")));
+		}
+		finally { DCFileManager.userID = string.Empty; }
 	}
 
 	[Fact]

@@ -314,6 +314,24 @@ public class UiTests
 		Assert.True(inArea.Last()); // d, no longer the area's panel, left the flag alone
 		a.SetActive(false);
 		Assert.False(inArea.Last());
+		var lone = Panel("lone");
+		lone.GetComponent<SoloAssign>().soloName = "right"; // no such area: the panel just opens and closes
+		lone.SetActive(true);
+		lone.SetActive(false);
+		Assert.False(inArea.Last());
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void FollowingUiFindsTheCamerasWithoutGameData()
+	{
+		var main = Scene.Add<Camera>("main", c => { c.tag = "MainCamera"; c.orthographicSize = 5; });
+		var ui = Scene.Add<Camera>("ui", c => { c.tag = "CamUI"; c.orthographicSize = 10; });
+		var target = new GameObject("target").transform;
+		target.position = new Vector3(2, 1, 0);
+		var follow = Scene.Add<ObjFollowUI>("follow", f => f.targetTransform = target);
+		Engine.Step(0.02f);
+		Assert.True(Vector3.Distance(new Vector3(4, 2, 0), follow.transform.position) < 1e-4f); // the same viewport spot on the larger UI camera
 		Assert.Empty(Engine.Errors);
 	}
 
@@ -427,6 +445,28 @@ public class UiTests
 		Assert.Equal(english, labels.Select(Shown));
 		Assert.Equal((latin, 30, 1f), (text.font, text.fontSize, text.lineSpacing));
 		Assert.Same(plain, logo.GetComponent<MeshFilter>().mesh);
+		Assert.Empty(Engine.Errors);
+	}
+
+	[Fact]
+	public void FontReplaceTakesItsOwnEntryForALanguageAppDataLacks()
+	{
+		Font latin = new Font { name = "latin" }, kana = new Font { name = "kana" };
+		Scene.Add<AppData>("app", a => a.localData = new LocalData[0]);
+		var font = Scene.Add<DCFontReplace>("font", f =>
+		{
+			var t = f.gameObject.AddComponent<Text>(); t.font = latin; t.fontSize = 30;
+			f.opt = new[] { new LocalData { localCode = "japanese", font = kana } };
+		});
+		var mesh = Scene.Add<DCFontReplaceTextMesh>("mesh", f =>
+		{
+			f.gameObject.AddComponent<TextMesh>().font = latin; f.gameObject.AddComponent<MeshRenderer>();
+			f.opt = new[] { new LocalData { localCode = "japanese" } };
+		});
+		Localization.language = "japanese";
+		var text = font.GetComponent<Text>();
+		Assert.Equal((kana, 30, 1f), (text.font, text.fontSize, text.lineSpacing));
+		Assert.Same(latin, mesh.GetComponent<TextMesh>().font);
 		Assert.Empty(Engine.Errors);
 	}
 
