@@ -55,16 +55,14 @@ public class DCConst {
         case   2: return           12 ;
         case   3: return           13 ;
         case   4: return           14 ;
-        // This returns the constant's value, 15, so changing videoIntervalMin also changes this
-        // HP.
-        case   5: return videoIntervalMin ;
+        case   5: return           15 ;
         case   6: return           16 ;
         case   7: return           17 ;
         case   8: return           18 ;
         case   9: return           19 ;
-        // Tied to videoRewardIntervalMin, so stages 10 and 11 both get 20.
-        case  10: return videoRewardIntervalMin ;
-        case  11: return videoRewardIntervalMin ;
+        // Stages 10 and 11 both get 20.
+        case  10: return           20 ;
+        case  11: return           20 ;
         case  12: return           21 ;
         case  13: return           22 ;
         case  14: return           23 ;
@@ -117,9 +115,9 @@ public class DCConst {
   /// 그 챕터의 보스시 부여할 체력을 반환한다.
   /// </summary>
   /// <returns>The chepter.</returns>
-  /// <param name="num">1~4</param>
-  public static int GetChepterHP( int num ) {
-    switch ( num ) {
+  /// <param name="chapter">1~4</param>
+  public static int GetChepterHP( int chapter ) {
+    switch ( chapter ) {
     case 1:
       return 100;
     case 2:
@@ -159,9 +157,7 @@ public class DCConst {
   public static int Number2ItemID(int num) {
     switch( num ) {
         case 1: return 10;
-        // Returns videoRewardIntervalMin, currently 20, so this round trip only holds while that
-        // constant stays 20.
-        case 2: return videoRewardIntervalMin;
+        case 2: return 20;
         case 3: return 50;
         case 4: return 100;
         case 5: return 200;
