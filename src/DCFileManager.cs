@@ -32,7 +32,7 @@ public static class DCFileManager
 		
 		using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
         {
-   		   using (AndroidJavaObject jo = ((AndroidJavaObject)jc).GetStatic<AndroidJavaObject>("currentActivity"))
+   		   using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
             {
 			   IntPtr obj_File_filesDir = AndroidJNI.CallObjectMethod(jo.GetRawObject(), mid_getFilesDir, new jvalue[0]);
 			   IntPtr cls_File = AndroidJNI.FindClass("java/io/File");
@@ -165,25 +165,25 @@ public static class DCFileManager
 	}
 
 
-	public static void writeDCFileData(string path,DCFileData jbfd){
+	public static void writeDCFileData(string path,DCFileData fileData){
 		
-		jbfd.writeTime=System.DateTime.Now;
+		fileData.writeTime=System.DateTime.Now;
 		
-			EncryptAndSerialize<DCFileData>(path,jbfd);
+			EncryptAndSerialize<DCFileData>(path,fileData);
 	}
 	
 	
-	public static void writeFileData(string path,DCFileData jbfd){
+	public static void writeFileData(string path,DCFileData fileData){
 		
-		jbfd.writeTime=System.DateTime.Now;
+		fileData.writeTime=System.DateTime.Now;
 		
 		string path_user=string.IsNullOrEmpty(DCFileManager.userID)?path:DCFileManager.userID+path;
 		
-			EncryptAndSerialize<DCFileData>(internalPath+"/"+path_user+".bytes",jbfd);
+			EncryptAndSerialize<DCFileData>(internalPath+"/"+path_user+".bytes",fileData);
 			
 			
 			
-			fileCache[path_user]=jbfd;
+			fileCache[path_user]=fileData;
 	}
 	
 	//----------------------- DCFileData------------------------
@@ -364,9 +364,7 @@ public static class DCFileManager
 	  		
 			try{
 				
-				T ret=fd.fileBody as T;
-				
-				return ret;
+				return fd.fileBody as T;
 				
 			}catch{
 			
@@ -376,9 +374,7 @@ public static class DCFileManager
 		  				
 					try{
 						
-						T ret=fd.fileBody as T;
-				
-						return ret;
+						return fd.fileBody as T;
 						
 					}catch{
 						return null;
@@ -472,9 +468,7 @@ public static class DCFileManager
 			path_user=path;	
 		}
 		
-		DCFileData ret=fileCache[path_user] as DCFileData;
-		
-		return ret;
+		return fileCache[path_user] as DCFileData;
         
     }
 
@@ -482,14 +476,13 @@ public static class DCFileManager
 	
     public static T StringToObject<T>(string str)
     {
-        byte[] strArray = Convert.FromBase64String(str);
+        byte[] bytes = Convert.FromBase64String(str);
 		
-        using (MemoryStream outStream = new MemoryStream(strArray))
+        using (MemoryStream outStream = new MemoryStream(bytes))
 		{
 			
 			BinaryFormatter bf = new BinaryFormatter();
-		   T obj=(T)bf.Deserialize(outStream);
-			return obj;
+		   return (T)bf.Deserialize(outStream);
 		}
 		
 		
@@ -497,15 +490,14 @@ public static class DCFileManager
 
 
 
-	public static T ByteArrayToObject<T>(byte[] str)
+	public static T ByteArrayToObject<T>(byte[] bytes)
     {
 
-        using (MemoryStream memoryStream = new MemoryStream(str))
+        using (MemoryStream memoryStream = new MemoryStream(bytes))
 		{
 			
 			BinaryFormatter bf = new BinaryFormatter();
-		   T obj=(T)bf.Deserialize(memoryStream);
-			return obj;
+		   return (T)bf.Deserialize(memoryStream);
 		}
 		
 		
