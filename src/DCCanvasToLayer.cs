@@ -6,7 +6,7 @@ public class DCCanvasToLayer : MonoBehaviour {
 
 	void Awake () {
 		if(canvas == null) {
-			canvas = this.gameObject.GetComponent<CanvasRenderer>();
+			canvas = gameObject.GetComponent<CanvasRenderer>();
 		}
 	}
 
@@ -15,6 +15,6 @@ public class DCCanvasToLayer : MonoBehaviour {
 	/// not used here.
 	/// </summary>
 	void OnEnable () {
-		this.gameObject.GetComponent<Renderer>().sortingLayerName = sortingLayerName;
+		gameObject.GetComponent<Renderer>().sortingLayerName = sortingLayerName;
 	}
 }

@@ -14,8 +14,8 @@ public class DCFlipObject : MonoBehaviour {
 	private Vector3 originalRot;
 
 	void Awake () {
-		myTransform = this.transform;
-		originalRot = this.transform.eulerAngles;
+		myTransform = transform;
+		originalRot = transform.eulerAngles;
 	}
 
 	/// <summary>
@@ -54,17 +54,17 @@ public class DCFlipObject : MonoBehaviour {
 		if(isFlip) {
 			switch(flipAxis) {
 			case VectorAxis.X:
-				this.transform.eulerAngles = originalRot + new Vector3(180,0,0);
+				transform.eulerAngles = originalRot + new Vector3(180,0,0);
 				break;
 			case VectorAxis.Y:
-				this.transform.eulerAngles = originalRot + new Vector3(0,180,0);
+				transform.eulerAngles = originalRot + new Vector3(0,180,0);
 				break;
 			case VectorAxis.Z:
-				this.transform.eulerAngles = originalRot + new Vector3(0,0,180);
+				transform.eulerAngles = originalRot + new Vector3(0,0,180);
 				break;
 			}
 		} else {
-			this.transform.eulerAngles = originalRot;
+			transform.eulerAngles = originalRot;
 		}
 	}
 }
