@@ -230,7 +230,7 @@ public static class DCFileManager
 			 Debug.Log("load original data/"+path);
 			
 			
-			fd=DecryptAndDeserializeFromTextAsset<DCFileData>("data/"+path);
+			fd=DecryptAndDeserializeFromTextAsset<DCFileData>(DCConst.resourceFileDataPath+path);
 		}
 		catch{
 			
@@ -286,7 +286,7 @@ public static class DCFileManager
 	      		catch{
 		     	  	 try{
 						 
-						 fd=DecryptAndDeserializeFromTextAsset<DCFileData>("data/"+path);
+						 fd=DecryptAndDeserializeFromTextAsset<DCFileData>(DCConst.resourceFileDataPath+path);
 						 
 		     		 }
 		      		catch{
@@ -542,7 +542,7 @@ public static class DCFileManager
 		
 		oldFileData=getFileData(path);
 		
-		newFileData=DecryptAndDeserializeFromTextAsset<DCFileData>("data/"+path);
+		newFileData=DecryptAndDeserializeFromTextAsset<DCFileData>(DCConst.resourceFileDataPath+path);
 		
 		if (oldFileData==null || newFileData==null) return;
 		
