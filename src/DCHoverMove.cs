@@ -46,7 +46,7 @@ public class DCHoverMove : MonoBehaviour
 	OnEnable()
 	{
 		// Stops earlier tweens and the deferred start so a re-enable never runs two loops at once.
-		iTween.Stop(this.gameObject);
+		iTween.Stop(gameObject);
 		StopAllCoroutines();
 		if (!startAtSecondFrame)
 		{
@@ -99,25 +99,25 @@ public class DCHoverMove : MonoBehaviour
 	}
 
 	private Vector3[]
-	GetLoopPath(int num)
+	GetLoopPath(int pointCount)
 	{
-		Vector3[] array = new Vector3[num];
-		for (int i=0;i < num; i++)
+		Vector3[] path = new Vector3[pointCount];
+		for (int i=0;i < pointCount; i++)
 		{
-			array[i] = initPos + 
+			path[i] = initPos + 
 				new Vector3(
 					x ? Random.Range(-range, range) : 0,
 					y ? GetRandomYPos() : 0,
 					z ? Random.Range(-range, range) : 0 );
 		}
 
-		return array;
+		return path;
 	}
 
 	public void
 	MoveAnim()
 	{
-		iTween.MoveTo(this.gameObject, iTween.Hash(
+		iTween.MoveTo(gameObject, iTween.Hash(
 			"movetopath", false,
 			"islocal", true,
 			"speed", speed,

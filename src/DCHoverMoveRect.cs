@@ -32,17 +32,17 @@ public class DCHoverMoveRect : MonoBehaviour
 		{
 			initPos = transform.localPosition;
 		}
-		iTween.Stop(this.gameObject);
+		iTween.Stop(gameObject);
 		MoveAnim();
 	}
 	
 	private Vector3[]
-	GetLoopPath(int num)
+	GetLoopPath(int pointCount)
 	{
-		Vector3[] array = new Vector3[num];
-		for (int i=0;i < num; i++)
+		Vector3[] path = new Vector3[pointCount];
+		for (int i=0;i < pointCount; i++)
 		{
-			array[i] = initPos + 
+			path[i] = initPos + 
 			new Vector3(
 				x ? Random.Range(-range, range) : 0,
 				y ? Random.Range(-range, range) : 0,
@@ -50,13 +50,13 @@ public class DCHoverMoveRect : MonoBehaviour
 			
 		}
 		
-		return array;
+		return path;
 	}
 	
 	private void
 	MoveAnim()
 	{
-		iTween.MoveTo(this.gameObject, iTween.Hash(
+		iTween.MoveTo(gameObject, iTween.Hash(
 			"movetopath", false,
 			"islocal", true,
 			"speed", speed,
