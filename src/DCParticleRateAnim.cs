@@ -41,20 +41,17 @@ public class DCParticleRateAnim : MonoBehaviour {
 		// nothing changes until one is cleared.
 		if (!dontUseRate)
 		{
-			var val = rateCrv.Evaluate(Time.time - startTime);
-			ptc.emissionRate = val;
+			ptc.emissionRate = rateCrv.Evaluate(Time.time - startTime);
 		}
 
 		if (!dontUseSpeed)
 		{
-			var spped = speedCrv.Evaluate(Time.time - startTime);
-			ptc.startSpeed = spped;
+			ptc.startSpeed = speedCrv.Evaluate(Time.time - startTime);
 		}
 
 		if (!dontUseSize)
 		{
-			var val = sizeCrv.Evaluate(Time.time - startTime);
-			ptc.startSize = val;
+			ptc.startSize = sizeCrv.Evaluate(Time.time - startTime);
 		}
 	}
 
