@@ -6,7 +6,7 @@ public class DCParticleToLayer : MonoBehaviour {
 	
 	void Awake () {
 		if(ptcSystem == null) {
-			ptcSystem = this.gameObject.GetComponent<ParticleSystem>();
+			ptcSystem = gameObject.GetComponent<ParticleSystem>();
 		}
 	}
 	

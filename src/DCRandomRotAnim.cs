@@ -31,7 +31,7 @@ public class DCRandomRotAnim : MonoBehaviour {
 
 	void OnDisable()
 	{
-		iTween.Stop(this.gameObject);
+		iTween.Stop(gameObject);
 	}
 	
 	private Vector3 GetRandRot()
@@ -44,7 +44,7 @@ public class DCRandomRotAnim : MonoBehaviour {
 
 	private void RotAnim()
 	{
-		iTween.RotateTo(this.gameObject,
+		iTween.RotateTo(gameObject,
 		                iTween.Hash("movetopath", false,
 		            "islocal", true,
 		            "speed", speed,
