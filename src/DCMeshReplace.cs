@@ -7,7 +7,7 @@ public class DCMeshReplace : MonoBehaviour {
 	public string defaultLanCode = "english";
 	private Mesh defaultMesh;
 	
-	private MeshFilter lbl ;
+	private MeshFilter meshFilter ;
 
 	[System.Serializable]
 	public struct LangMeshPair{
@@ -15,11 +15,11 @@ public class DCMeshReplace : MonoBehaviour {
 		public Mesh mesh;
 	}
 	void Awake () {	
-		lbl = gameObject.GetComponent<MeshFilter> ();
+		meshFilter = gameObject.GetComponent<MeshFilter> ();
 		// The mesh present at Awake is kept as the fallback for the default language and for
 		// unmatched languages.
-		if (lbl != null)
-			defaultMesh = lbl.mesh;
+		if (meshFilter != null)
+			defaultMesh = meshFilter.mesh;
 	}
 	
 	void OnEnable () {
@@ -27,7 +27,7 @@ public class DCMeshReplace : MonoBehaviour {
 	}
 	
 	void OnLocalize () {	
-		if (lbl == null)
+		if (meshFilter == null)
 			return;
 		if (Localization.language == defaultLanCode) {
 			gameObject.GetComponent<MeshFilter>().mesh = defaultMesh;
