@@ -31,8 +31,8 @@ public class DCLocalizeOnAppStart : MonoBehaviour
 		// With no key set, the current label text is used as the key; when both a Text and a
 		// TextMesh exist, the TextMesh text wins.
 		if(string.IsNullOrEmpty(key)) {
-			Text text = GetComponent<Text>();
-			if (text != null) key = text.text;
+			Text label = GetComponent<Text>();
+			if (label != null) key = label.text;
 			
 			TextMesh textMesh = GetComponent<TextMesh>();
 			if(textMesh != null) key = textMesh.text;
@@ -55,10 +55,10 @@ public class DCLocalizeOnAppStart : MonoBehaviour
         {
             if (!string.IsNullOrEmpty(value))
             {
-				Text text = GetComponent<Text>();
+				Text label = GetComponent<Text>();
 				TextMesh textMesh = GetComponent<TextMesh>();
 				
-				if(text != null) text.text = value;
+				if(label != null) label.text = value;
 				if(textMesh != null) textMesh.text = value;
 			}
 		}
