@@ -49,10 +49,10 @@ public class DCMatChangeAnimation : MonoBehaviour {
 		if (!isStart)
 			return;
 
-		float val = Time.time - startTime;
+		float elapsed = Time.time - startTime;
 
 		// After duration the defaults are restored and playback stops.
-		if(val > duration)
+		if(elapsed > duration)
 		{
 			DefaultMat();
 			isStart = false;
@@ -61,7 +61,7 @@ public class DCMatChangeAnimation : MonoBehaviour {
 
 		// The curve works as a switch: a value of at least 1 shows changeMat, anything lower shows
 		// the defaults; changeMat needs an entry for each renderer.
-		if (animatCurve.Evaluate(val) >= 1)
+		if (animatCurve.Evaluate(elapsed) >= 1)
 		{
 			for (int i = 0;i < renderObject.Length; i++)
 			{

@@ -9,17 +9,17 @@ public class DCMeshNumberArray : MonoBehaviour {
 	/// and hides the rest.
 	/// </summary>
 	public void DisplayNumber(int num) {
-		string strNum = num.ToString();
+		string digits = num.ToString();
 
 		// Digits past numberObject.Length are dropped, and a negative number gives a '-' that
 		// int.Parse cannot read.
 		for(int i=0; i<numberObject.Length; i++) {
-			if(i >= strNum.Length) {
+			if(i >= digits.Length) {
 				numberObject[i].gameObject.SetActive(false);
 			} else {
 				numberObject[i].gameObject.SetActive(true);
-				int sliceNum = int.Parse(strNum.Substring(i,1));
-				numberObject[i].mesh = numberMeshs[sliceNum];
+				int digit = int.Parse(digits.Substring(i,1));
+				numberObject[i].mesh = numberMeshs[digit];
 			}
 		}
 	}

@@ -18,11 +18,11 @@ public class DCObjSeqAnim : MonoBehaviour {
 	Update() {
 		float val = animCurve.Evaluate(Time.time - startTime);
 		// Maps the curve value 0..1 onto a tab index, clamped to the valid range.
-		int num = Mathf.Clamp(Mathf.FloorToInt(val * objSeq.tabLength), 0, objSeq.tabLength - 1);
+		int tabIndex = Mathf.Clamp(Mathf.FloorToInt(val * objSeq.tabLength), 0, objSeq.tabLength - 1);
 		// Selects a tab only when the index changes, not every frame.
-		if (oldTab != num) {
-			objSeq.TabSelect(num);
-			oldTab = num;
+		if (oldTab != tabIndex) {
+			objSeq.TabSelect(tabIndex);
+			oldTab = tabIndex;
 		}
 	}
 }

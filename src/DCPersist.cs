@@ -17,8 +17,8 @@ public class DCPersist : MonoBehaviour
 
 		// The tag search includes this object, so more than one match means a copy already exists.
 		if(removeThisIfSameTagExist) {
-			GameObject[] obj = GameObject.FindGameObjectsWithTag(tag);
-			if(obj != null && obj.Length > 1) {
+			GameObject[] sameTagObjects = GameObject.FindGameObjectsWithTag(tag);
+			if(sameTagObjects != null && sameTagObjects.Length > 1) {
 				Destroy(gameObject);
 			}
 		}
