@@ -108,14 +108,14 @@ public class DCNumberCounting : MonoBehaviour {
 			// Every branch here repeats the format rules used by FinalDisplayNum; a change to one
 			// should be made in both.
 			if (num > shortingLimit && shortingLimit != 0) {
-				numLabel.text = DCUtility.intToSimple(num, true).ToString();
+				numLabel.text = DCUtility.intToSimple(num, true);
 			} else {
 				numLabel.text = num.ToString();
 			}
 		} else {
 			if (num > shortingLimit && shortingLimit != 0) {
 				if (string.IsNullOrEmpty(shortingFormayString)) {
-					numLabel.text = DCUtility.intToSimple(num, true).ToString();
+					numLabel.text = DCUtility.intToSimple(num, true);
 				} else {
 					numLabel.text = string.Format(shortingFormayString, DCUtility.intToSimple(num, true));
 				}
@@ -129,14 +129,14 @@ public class DCNumberCounting : MonoBehaviour {
 			effectLable.gameObject.SetActive(true);
 			if (string.IsNullOrEmpty(formatString)) {
 				if (num > shortingLimit && shortingLimit != 0) {
-					effectLable.text = DCUtility.intToSimple(num, true).ToString();
+					effectLable.text = DCUtility.intToSimple(num, true);
 				} else {
 					effectLable.text = num.ToString();
 				}
 			} else {
 				if (num > shortingLimit && shortingLimit != 0) {
 					if (string.IsNullOrEmpty(shortingFormayString)) {
-						effectLable.text = DCUtility.intToSimple(num, true).ToString();
+						effectLable.text = DCUtility.intToSimple(num, true);
 					} else {
 						effectLable.text = string.Format(shortingFormayString, DCUtility.intToSimple(num, true));
 					}
@@ -174,14 +174,14 @@ public class DCNumberCounting : MonoBehaviour {
 
 		if (string.IsNullOrEmpty(formatString)) {
 			if (num > shortingLimit && shortingLimit != 0) {
-				numLabel.text = DCUtility.intToSimple(num, true).ToString();
+				numLabel.text = DCUtility.intToSimple(num, true);
 			} else {
 				numLabel.text = num.ToString();
 			}
 		} else {
 			if (num > shortingLimit && shortingLimit != 0) {
 				if (string.IsNullOrEmpty(shortingFormayString)) {
-					numLabel.text = DCUtility.intToSimple(num, true).ToString();
+					numLabel.text = DCUtility.intToSimple(num, true);
 				} else {
 					numLabel.text = string.Format(shortingFormayString, DCUtility.intToSimple(num, true));
 				}
