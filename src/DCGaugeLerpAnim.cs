@@ -50,7 +50,7 @@ public class DCGaugeLerpAnim : MonoBehaviour
 		}
 		set
 		{
-			this.val = value;
+			val = value;
 			// The first value after enabling is shown at once with no effect; later values animate
 			// and replay the effect.
 			if (!isStarted)

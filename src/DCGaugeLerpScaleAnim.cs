@@ -59,7 +59,7 @@ public class DCGaugeLerpScaleAnim : MonoBehaviour
 		}
 		set
 		{
-			this.val = value;
+			val = value;
 			// The first value after enabling jumps straight to the scale; later values animate and
 			// replay the effect.
 			if (!isStarted)

@@ -62,7 +62,7 @@ public class DCNumberCounting : MonoBehaviour {
 			return val;
 		}
 		set {
-			this.val = value;
+			val = value;
 			// The first value after enabling is shown at once; later changes count up or down with
 			// the effect.
 			if (!isStarted) {
