@@ -429,8 +429,8 @@ public static class DCUtility
         // Kept across scene loads so a sound started just before a transition plays to the end;
         // DCAudioControl is told to end it when the sound finishes.
         UnityEngine.Object.DontDestroyOnLoad(aObj);
-        AudioSource asrc = aObj.AddComponent<AudioSource>() as AudioSource;
-        DCAudioControl aControl = aObj.AddComponent<DCAudioControl>() as DCAudioControl;
+        AudioSource asrc = aObj.AddComponent<AudioSource>();
+        DCAudioControl aControl = aObj.AddComponent<DCAudioControl>();
         
         asrc.clip = ad.clip;
         asrc.loop = isLoop;
@@ -495,11 +495,11 @@ public static class DCUtility
         if(PathologicalGames.PoolManager.Pools.ContainsKey("audio") == false)
         {
             PathologicalGames.PoolManager.Pools.Create("audio");
-            aControl = PathologicalGames.PoolManager.Pools["audio"].Spawn(Resources.Load<GameObject>("audioPrefab") as GameObject, pos, Quaternion.identity, null).GetComponent<DCAudioControlPoolSpawner>();
+            aControl = PathologicalGames.PoolManager.Pools["audio"].Spawn(Resources.Load<GameObject>("audioPrefab"), pos, Quaternion.identity, null).GetComponent<DCAudioControlPoolSpawner>();
         }
         else
         {
-            aControl = PathologicalGames.PoolManager.Pools["audio"].Spawn(Resources.Load<GameObject>("audioPrefab") as GameObject, pos, Quaternion.identity, null).GetComponent<DCAudioControlPoolSpawner>();
+            aControl = PathologicalGames.PoolManager.Pools["audio"].Spawn(Resources.Load<GameObject>("audioPrefab"), pos, Quaternion.identity, null).GetComponent<DCAudioControlPoolSpawner>();
         }
 
 
@@ -560,11 +560,11 @@ public static class DCUtility
         if(PathologicalGames.PoolManager.Pools.ContainsKey("audio") == false)
         {
             PathologicalGames.PoolManager.Pools.Create("audio");
-            aControl = PathologicalGames.PoolManager.Pools["audio"].Spawn(Resources.Load<GameObject>("audioPrefab") as GameObject, pos, Quaternion.identity, null).GetComponent<DCAudioControlPoolSpawner>();
+            aControl = PathologicalGames.PoolManager.Pools["audio"].Spawn(Resources.Load<GameObject>("audioPrefab"), pos, Quaternion.identity, null).GetComponent<DCAudioControlPoolSpawner>();
         }
         else
         {
-            aControl = PathologicalGames.PoolManager.Pools["audio"].Spawn(Resources.Load<GameObject>("audioPrefab") as GameObject, pos, Quaternion.identity, null).GetComponent<DCAudioControlPoolSpawner>();
+            aControl = PathologicalGames.PoolManager.Pools["audio"].Spawn(Resources.Load<GameObject>("audioPrefab"), pos, Quaternion.identity, null).GetComponent<DCAudioControlPoolSpawner>();
         }
 
 
@@ -628,8 +628,8 @@ public static class DCUtility
         
         GameObject aObj = new GameObject("audio-" + name);
         aObj.transform.position = pos;
-        AudioSource asrc = aObj.AddComponent<AudioSource>() as AudioSource;
-        var aControl = aObj.AddComponent<DCAudioControl>() as DCAudioControl;
+        AudioSource asrc = aObj.AddComponent<AudioSource>();
+        var aControl = aObj.AddComponent<DCAudioControl>();
         UnityEngine.Object.DontDestroyOnLoad(aObj);
         
         asrc.clip = ad.clip;
@@ -732,7 +732,7 @@ public static class DCUtility
     /// </summary>
     public static GameObject effectPop(GameObject prefabObj, Transform parentObj, Vector3 pos = new Vector3(), Vector3 rot = new Vector3())
     {
-        GameObject oo = GameObject.Instantiate(prefabObj) as GameObject;
+        GameObject oo = GameObject.Instantiate(prefabObj);
         if (parentObj != null)
         {
             oo.transform.parent = parentObj;
