@@ -154,19 +154,19 @@ public static class DCUtility
     /// </summary>
     public static Vector4 getBoundary(Transform t)
     {
-        float distanceFromCameraToPosZZ = Vector3.Distance(t.position, Camera.main.transform.position);
+        float distanceFromCamera = Vector3.Distance(t.position, Camera.main.transform.position);
 
-        Vector2 min = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, distanceFromCameraToPosZZ));
-        Vector2 max = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, distanceFromCameraToPosZZ));
+        Vector2 min = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, distanceFromCamera));
+        Vector2 max = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, distanceFromCamera));
         return new Vector4(min.x, min.y, max.x, max.y);
     }
     public static Vector4 getBoundary(Vector3 pos)
     {
 
-        float distanceFromCameraToPosZZ = Vector3.Distance(pos, Camera.main.transform.position);
+        float distanceFromCamera = Vector3.Distance(pos, Camera.main.transform.position);
 
-        Vector2 min = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, distanceFromCameraToPosZZ));
-        Vector2 max = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, distanceFromCameraToPosZZ));
+        Vector2 min = Camera.main.ViewportToWorldPoint(new Vector3(0, 0, distanceFromCamera));
+        Vector2 max = Camera.main.ViewportToWorldPoint(new Vector3(1, 1, distanceFromCamera));
         return new Vector4(min.x, min.y, max.x, max.y);
     }
 
@@ -174,20 +174,20 @@ public static class DCUtility
     {
         Vector4 boundary = getBoundary(t);
 
-        float xx = UnityEngine.Random.Range(boundary.x, boundary.z);
-        float yy = UnityEngine.Random.Range(boundary.y, boundary.w);
+        float x = UnityEngine.Random.Range(boundary.x, boundary.z);
+        float y = UnityEngine.Random.Range(boundary.y, boundary.w);
 
-        return new Vector3(xx, yy, 0);
+        return new Vector3(x, y, 0);
     }
 
     public static Vector3 getRandomPosInArea(Vector3 pos)
     {
         Vector4 boundary = getBoundary(pos);
 
-        float xx = UnityEngine.Random.Range(boundary.x, boundary.z);
-        float yy = UnityEngine.Random.Range(boundary.y, boundary.w);
+        float x = UnityEngine.Random.Range(boundary.x, boundary.z);
+        float y = UnityEngine.Random.Range(boundary.y, boundary.w);
  
-        return new Vector3(xx, yy, 0);
+        return new Vector3(x, y, 0);
     }
 
 
@@ -200,28 +200,28 @@ public static class DCUtility
     {
         Vector4 boundary = getBoundary(t);
 
-        float xx = boundary.z - boundary.x;
-        float yy = boundary.w - boundary.y;
+        float width = boundary.z - boundary.x;
+        float height = boundary.w - boundary.y;
 
-        // Example: width 10 and height 6 give a perimeter of 32. A ran of 12 falls in the second
+        // Example: width 10 and height 6 give a perimeter of 32. A point 12 along it falls in the second
         // band, so the point is on the right edge at y = min.y + 2.
-        float ran = UnityEngine.Random.Range(0, (xx*2 + yy*2));
+        float perimeterPos = UnityEngine.Random.Range(0, (width*2 + height*2));
 
-        if(ran < xx)
+        if(perimeterPos < width)
         {
-            return new Vector3(ran+ boundary.x, boundary.w, 0);
+            return new Vector3(perimeterPos+ boundary.x, boundary.w, 0);
         }
-        else if( ran < xx + yy)
+        else if( perimeterPos < width + height)
         {
-            return new Vector3(boundary.z, ran -xx+ boundary.y,0);
+            return new Vector3(boundary.z, perimeterPos -width+ boundary.y,0);
         }
-        else if (ran < xx*2 + yy)
+        else if (perimeterPos < width*2 + height)
         {
-            return new Vector3(ran- xx-yy + boundary.x, boundary.y, 0);
+            return new Vector3(perimeterPos- width-height + boundary.x, boundary.y, 0);
         }
         else
         {
-            return new Vector3(boundary.x, ran- xx*2-yy+ boundary.y, 0);
+            return new Vector3(boundary.x, perimeterPos- width*2-height+ boundary.y, 0);
         }
     }
     /// <summary>
@@ -232,26 +232,26 @@ public static class DCUtility
     {
         Vector4 boundary = getBoundary(pos);
 
-        float xx = boundary.z - boundary.x;
-        float yy = boundary.w - boundary.y;
+        float width = boundary.z - boundary.x;
+        float height = boundary.w - boundary.y;
 
-        float ran = UnityEngine.Random.Range(0, (xx*2 + yy*2));
+        float perimeterPos = UnityEngine.Random.Range(0, (width*2 + height*2));
 
-        if(ran < xx)
+        if(perimeterPos < width)
         {
-            return new Vector3(ran+ boundary.x, boundary.w, 0);
+            return new Vector3(perimeterPos+ boundary.x, boundary.w, 0);
         }
-        else if( ran < xx + yy)
+        else if( perimeterPos < width + height)
         {
-            return new Vector3(boundary.z, ran -xx+ boundary.y,0);
+            return new Vector3(boundary.z, perimeterPos -width+ boundary.y,0);
         }
-        else if (ran < xx*2 + yy)
+        else if (perimeterPos < width*2 + height)
         {
-            return new Vector3(ran- xx-yy + boundary.x, boundary.y, 0);
+            return new Vector3(perimeterPos- width-height + boundary.x, boundary.y, 0);
         }
         else
         {
-            return new Vector3(boundary.x, ran- xx*2-yy+ boundary.y, 0);
+            return new Vector3(boundary.x, perimeterPos- width*2-height+ boundary.y, 0);
         }
     }
     /// <summary>
