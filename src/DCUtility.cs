@@ -292,11 +292,11 @@ public static class DCUtility
     {
         var prefix = getPreFixOfNumberdString(str);
 
-        var fix = str.Substring(prefix.Length);
+        var suffix = str.Substring(prefix.Length);
 
         try
         {
-            return int.Parse(fix);
+            return int.Parse(suffix);
         }
         catch
         {
@@ -309,11 +309,11 @@ public static class DCUtility
         var prefix = getPreFixOfNumberdString(str, exceptString);
 
         str = Regex.Replace(str,exceptString, string.Empty);
-        var fix = str.Substring(prefix.Length);
+        var suffix = str.Substring(prefix.Length);
 
         try
         {
-            return int.Parse(fix);
+            return int.Parse(suffix);
         }
         catch
         {
@@ -772,15 +772,15 @@ public static class DCUtility
             return string.Empty;
         }
         
-        var ii = pureList[UnityEngine.Random.Range(0, pureList.Length)];
+        var picked = pureList[UnityEngine.Random.Range(0, pureList.Length)];
 
-        if(ii == "-")
+        if(picked == "-")
         {
             return blockList[UnityEngine.Random.Range(0, blockList.Count)];
         }
         else
         {
-            return ii;
+            return picked;
         }
     }
 
@@ -800,9 +800,9 @@ public static class DCUtility
             }
             
             Match match = pattern.Match(source);
-            var ii = selectFromRandomBlock(match.Value);
+            var choice = selectFromRandomBlock(match.Value);
 
-            source = pattern.Replace(source, ii, 1);
+            source = pattern.Replace(source, choice, 1);
         }
 
         return source;
@@ -836,35 +836,35 @@ public static class DCUtility
     /// </summary>
     public static bool isRangeIn(string rangeString, int val)
     {
-        string [] ss = rangeString.Split(new char[]{','},StringSplitOptions.RemoveEmptyEntries);
+        string [] parts = rangeString.Split(new char[]{','},StringSplitOptions.RemoveEmptyEntries);
         
-        for(int i = 0 ; i < ss.Length ; ++i)
+        for(int i = 0 ; i < parts.Length ; ++i)
         {
-            if(ss[i].IndexOf("-") >= 0)
+            if(parts[i].IndexOf("-") >= 0)
             {
-                string [] sss = ss[i].Split('-');
+                string [] bounds = parts[i].Split('-');
                 
-                if(string.IsNullOrEmpty(sss[0]))
+                if(string.IsNullOrEmpty(bounds[0]))
                 {
-                    if( val <= int.Parse(sss[1]))
+                    if( val <= int.Parse(bounds[1]))
                     {
                         return true;
                     }
                 }
-                else if(string.IsNullOrEmpty(sss[1]))
+                else if(string.IsNullOrEmpty(bounds[1]))
                 {
-                    if(val >= int.Parse(sss[0]))
+                    if(val >= int.Parse(bounds[0]))
                     {
                         return true;
                     }
                 }
-                else if( val >= int.Parse(sss[0]) &&
-                        val <= int.Parse(sss[1]))
+                else if( val >= int.Parse(bounds[0]) &&
+                        val <= int.Parse(bounds[1]))
                 {
                     return true;
                 }
             }
-            else if(val == int.Parse(ss[i]))
+            else if(val == int.Parse(parts[i]))
             {
                 return true;
             }
