@@ -691,39 +691,39 @@ public static class DCUtility
     /// </summary>
     public static GameObject effectPop(string oType, Vector3 pos)
     {
-        GameObject oo = GameObjectProvider.Instance.GetObject(oType);
-        if (oo == null)
+        GameObject effect = GameObjectProvider.Instance.GetObject(oType);
+        if (effect == null)
         {
             return null;
         }
         
-        oo.transform.position = pos;
+        effect.transform.position = pos;
         
-        GameObjectProvider.Instance.StartupObject(oo);
+        GameObjectProvider.Instance.StartupObject(effect);
         
-        return oo;
+        return effect;
     }
     public static GameObject effectPop(string oType, Vector3 pos, string audioName)
     {
-        GameObject oo = effectPop(oType, pos);
-        if (oo == null)
+        GameObject effect = effectPop(oType, pos);
+        if (effect == null)
         {
             return null;
         }
         
-        if (oo.GetComponent<AudioSource>() == null)
+        if (effect.GetComponent<AudioSource>() == null)
         {
-            oo.AddComponent<AudioSource>();
-            oo.GetComponent<AudioSource>().playOnAwake = false;
+            effect.AddComponent<AudioSource>();
+            effect.GetComponent<AudioSource>().playOnAwake = false;
         }
         
         // "=" means the sound has the same name as the effect type.
         if (audioName == "=")
-            AudioProvider.Instance.PlayAudioSource(oo.GetComponent<AudioSource>(), oType);
+            AudioProvider.Instance.PlayAudioSource(effect.GetComponent<AudioSource>(), oType);
         else
-            AudioProvider.Instance.PlayAudioSource(oo.GetComponent<AudioSource>(), audioName);
+            AudioProvider.Instance.PlayAudioSource(effect.GetComponent<AudioSource>(), audioName);
         
-        return oo;
+        return effect;
     }
     
     /// <summary>
@@ -732,17 +732,17 @@ public static class DCUtility
     /// </summary>
     public static GameObject effectPop(GameObject prefabObj, Transform parentObj, Vector3 pos = new Vector3(), Vector3 rot = new Vector3())
     {
-        GameObject oo = GameObject.Instantiate(prefabObj);
+        GameObject effect = GameObject.Instantiate(prefabObj);
         if (parentObj != null)
         {
-            oo.transform.parent = parentObj;
+            effect.transform.parent = parentObj;
         }
 
-        oo.transform.localPosition = pos;
-        oo.transform.localEulerAngles = rot;
-        oo.transform.localScale = Vector3.one;
+        effect.transform.localPosition = pos;
+        effect.transform.localEulerAngles = rot;
+        effect.transform.localScale = Vector3.one;
 
-        return oo;
+        return effect;
     }
     
     public static void posMatchXY(Transform source, Transform target)
