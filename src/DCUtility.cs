@@ -71,9 +71,9 @@ public static class DCUtility
         if (disX <= 0 || disY <= 0)
             return false;
         
-        var calc = ((pos.x - centerPos.x) * (pos.x - centerPos.x)) / (disX*disX) + ((pos.y - centerPos.y) * (pos.y - centerPos.y)) / (disY*disY);
+        var normalizedDistanceSq = ((pos.x - centerPos.x) * (pos.x - centerPos.x)) / (disX*disX) + ((pos.y - centerPos.y) * (pos.y - centerPos.y)) / (disY*disY);
 
-        if (calc > 1)
+        if (normalizedDistanceSq > 1)
             return false;
 
         return true;
@@ -137,8 +137,7 @@ public static class DCUtility
         var centerPos = new Vector2(collider.offset.x * collider.transform.lossyScale.x, collider.offset.y * collider.transform.lossyScale.y) + new Vector2(collider.transform.position.x, collider.transform.position.y);
         var size = new Vector2(collider.size.x * collider.transform.lossyScale.x, collider.size.y * collider.transform.lossyScale.y);
 
-        var ret = new Vector4( centerPos.x - size.x * sizeRatio / 2f , centerPos.y - size.y * sizeRatio / 2f , centerPos.x + size.x * sizeRatio / 2f, centerPos.y + size.y * sizeRatio / 2f);
-        return ret;
+        return new Vector4( centerPos.x - size.x * sizeRatio / 2f , centerPos.y - size.y * sizeRatio / 2f , centerPos.x + size.x * sizeRatio / 2f, centerPos.y + size.y * sizeRatio / 2f);
     }
 
     public static Vector3 getCenterPosFromCollider(BoxCollider2D collider)
@@ -341,9 +340,7 @@ public static class DCUtility
         if (method == null)
             return null;
         
-        DCHandler.Handler del = (DCHandler.Handler)Delegate.CreateDelegate(typeof(DCHandler.Handler), obj, method);
-        
-        return del;
+        return (DCHandler.Handler)Delegate.CreateDelegate(typeof(DCHandler.Handler), obj, method);
     }
     
     public static void setActiveChild(GameObject obj, bool active)
@@ -1001,7 +998,7 @@ public static class DCUtility
     //정해진 parent에 obj을 set.
     public static void setToChild(GameObject obj, GameObject parent, Vector3 pos, Quaternion rot, Vector3 scale, bool setToParent = true)
     {
-        Vector2 originAnchor = Vector3.zero;
+        Vector2 originAnchor = Vector2.zero;
         Vector2 originSize = Vector2.zero;
                 
         if(obj.GetComponent<RectTransform>() != null)
