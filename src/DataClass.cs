@@ -1,374 +1,157 @@
 using UnityEngine;
-using System;
-using System.Linq;
 
-#region Obs Class
-/// <summary>
-/// An int that calls its listeners with the new value on every assignment, even when the value is
-/// the same.
-/// </summary>
-public struct ObsInt
-{
-	private int val;
+public class DataClass : MonoBehaviour {
+	public static DataClass Instance;
+	public Font unicodeFont;
+
+
+	public UserData userData;
+	public GameData gameData;
+
+
+	void Awake() {
+        if (Instance != null || StartFlag.isStart == false) { // 한번만 실행되도록 함...
+			DestroyObject(gameObject);
+			return;
+        }
+		Instance = this;
+	}
+
+	void OnEnable()	{
+	}
+	
+	public void SaveUserData() {
+        // The version is always reset to 0 before the cache file is written.
+        userData.version = 0;
+		DCFileManager.writeCacheFile("userData");
+	}
+
+	public void DataInit() {
+        Debug.Log("DataInit");
+		userData = new UserData();
+        userData.InitData();
+		PlaneData.MakeList();
+	}
+
+
 	/// <summary>
-	/// This is a struct: a copy holds its own value and listener list, so changes made through a
-	/// copy reach neither the original nor its listeners.
+	/// 각 비행기별 회피율.
 	/// </summary>
-	private event System.Action<int> onAction;
-	public event System.Action<int> OnAction
-	{
-		add
-		{
-			// The same delegate is added at most once.
-			if(onAction == null || !onAction.GetInvocationList().Contains(value))
-				onAction += value;
-		}
-		remove
-		{
-			onAction -= value;
-		}
+	/// <param name="planeNum">Plane number.</param>
+	public float GetDodgeProbablity(int planeNum) {
+		// A dodge of 20 with a bonus of 0.5 gives 20 × 1.5 / 100 = 0.3.
+		return PlaneData.list[planeNum].dodge * (1 + userData.GetDodgeBonus()) / 100;
 	}
-	public event System.Action<int> JustAction
-	{
-		add
-		{
-			// Adding through JustAction removes every existing listener, leaving only the new one.
-			onAction = null;
-			onAction += value;
-		}
-		remove
-		{
-			onAction -= value;
-		}
-	}
-	
-	public int VAL
-	{
-		get
-		{
-			return val;
-		}
-		set
-		{
-			{
-				val = value;
-				doAction();
-			}
-		}
-	}
-	
-	public void doAction()
-	{
-		if(onAction != null)
-			onAction(val);
-	}
-}
+    public bool CheckResurrection() {
+        // Uses one resurrection from both the run and the saved user count, then saves
+        // immediately. With none left, StageClear is reset to 0.
+        if (gameData.Resurrection > 0) {
+            gameData.Resurrection--;
+            userData.Resurrection--;
+            gameData.PlaneHit = true;
+            SaveDataManager.Instance.SaveUserData();
+            return true;
+        } else {
+            gameData.StageClear = 0;
+            return false;
+        }
+    }
+    /// <summary>
+    /// 보스가 화면에 들어왔는지 체크
+    /// </summary>
+    public bool CheckBoss() {
+        return EnemyControl.Instance.CheckBoss();
+    }
+    public bool CheckEnemy() {
+        return EnemyControl.Instance.CheckEnemy();
+    }
+    /// <summary>
+    /// StageClear 1 wins over a visible boss: it returns 2 for that, 1 for a visible boss, and 0
+    /// otherwise.
+    /// </summary>
+    public int CheckTimeAndEnemy() {
+        Debug.Log("DataClass.Instance.gameData.StageClear:" + DataClass.Instance.gameData.StageClear);
+        if (DataClass.Instance.gameData.StageClear == 1) {
+            return 2;
+        }
+        if (CheckBoss()) {
+            return 1;
+        }
 
-/// <summary>
-/// Like ObsInt, but every assignment is clamped to lowLimit..highLimit before the listeners run.
-/// </summary>
-public struct ObsIntRange
-{
-	/// <summary>
-	/// A default instance has both limits at 0, so every value clamps to 0 until the limits are
-	/// set.
+        return 0;
+    }
+	public void CheckReview() {
+		// Each review prompt, at stages 1, 6, 12 and 17, shows at most once. Its flag is set
+		// before the dialog opens.
+		if (gameData.GameStage == 1 && SettingData.Instance.ReviewFirst == 0) {
+			SettingData.Instance.ReviewFirst = 1;
+            OpenReviewPop();
+		}
+		if (gameData.GameStage == 6 && SettingData.Instance.ReviewSecond == 0) {
+			SettingData.Instance.ReviewSecond = 1;
+            OpenReviewPop();
+		}
+		if (gameData.GameStage == 12 && SettingData.Instance.ReviewThird == 0) {
+			SettingData.Instance.ReviewThird = 1;
+            OpenReviewPop();
+		}
+		if (gameData.GameStage == 17 && SettingData.Instance.ReviewFourth == 0) {
+			SettingData.Instance.ReviewFourth = 1;
+            OpenReviewPop();
+		}
+	}
+    private void OpenReviewPop() {
+        Dialogue dlg = PrefabProvider.Instance.InstancePrefab("dlg-review", null, "UIAnchorOver").GetComponent<Dialogue>();
+        dlg.Init(string.Empty, null, Localization.Get("review01"), Localization.Get("yes"), Localization.Get("no"),
+                 (int num) => {
+                    if (num == 0) {
+                        PrefabProvider.Instance.InstancePrefab("dlgReviewLike", Vector3.zero, Quaternion.identity, null, "UIAnchorOver");
+                    } else if (num == 1) {
+                        PrefabProvider.Instance.InstancePrefab("dlgReviewUnlike", Vector3.zero, Quaternion.identity, null, "UIAnchorOver");
+                    }
+                }, false, "pop_yes", "pop_no");
+    }
+	public void CheckTutorial() {
+		// The tutorial starts on stage 0 when it was never done, or in tutorial mode. Players
+		// already past stage 0 skip it and are marked step 1.
+		if ((SettingData.Instance.tutorialStep == 0 && gameData.GameStage == 0) ||
+        	gameData.gameMode == DCGameMode.Tutorial) {
+			GameObjectProvider.Instance.StartupObject("tutorialControl", null);
+        } else if (SettingData.Instance.tutorialStep == 0 && gameData.GameStage > 0) {
+            SettingData.Instance.tutorialStep = 1;
+        }
+    }
+    public void GameDataInit() {
+		gameData.InitStage();
+	}
+    public int GetStagePart() {
+        // Stages 0 to 10 are part 0, and 11 onward are part 1.
+        if (gameData.GameStage < 11) {
+            return 0;
+        } else {
+            return 1;
+        }
+    }
+    /// <summary>
+	/// 광고 rate 개별 배포용으로 튜토리얼 끝일때는 광고 노출 안시킴
 	/// </summary>
-	private int val;
-	public int lowLimit;
-	public int highLimit;
-	
-	private event System.Action<int> onAction;
-	public event System.Action<int> OnAction
-	{
-		add
-		{
-			if(onAction == null || !onAction.GetInvocationList().Contains(value))
-				onAction += value;
-		}
-		remove
-		{
-			onAction -= value;
-		}
+	/// <returns>The tutorial end.</returns>
+    public int CheckTutorialEnd() {
+        if (Instance.gameData.gameMode == DCGameMode.Tutorial) {
+			return 0;
+        }
+        return 1;
+    }
+	public void AddPlayCount() {
+		gameData.PlayCount ++;
 	}
-	public event System.Action<int> JustAction
-	{
-		add
-		{
-			onAction = null;
-			onAction += value;
-		}
-		remove
-		{
-			onAction -= value;
-		}
-	}
-	
-	public int VAL
-	{
-		get
-		{
-			return val;
-		}
-		set
-		{
-			{
-				val = value;
-				
-				if(val < lowLimit)
-				{
-					val = lowLimit;
-				}
-				else if(val > highLimit)
-				{
-					val = highLimit;
-				}
-				
-				doAction();
-			}
-		}
-	}
-	
-	public void doAction()
-	{
-		if(onAction != null)
-			onAction(val);
-	}
-	
-	/// <summary>
-	/// A plain static method named op_Implicit, called directly; C# does not treat it as a
-	/// conversion operator.
-	/// </summary>
-	public static ObsIntRange op_Implicit(int low, int high)
-	{
-		return new ObsIntRange{lowLimit = low, highLimit = high};
-	}
-	
-	
-}
-
-/// <summary>
-/// A float version of ObsInt with the same struct copy rules and listener rules.
-/// </summary>
-public struct ObsFloat
-{
-	private float val;
-	private event System.Action<float> onAction;
-	public event System.Action<float> OnAction
-	{
-		add
-		{
-			if(onAction == null || !onAction.GetInvocationList().Contains(value))
-				onAction += value;
-		}
-		remove
-		{
-			onAction -= value;
-		}
-	}
-	public event System.Action<float> JustAction
-	{
-		add
-		{
-			onAction = null;
-			onAction += value;
-		}
-		remove
-		{
-			onAction -= value;
-		}
-	}
-	
-	public float VAL
-	{
-		get
-		{
-			return val;
-		}
-		set
-		{
-			{
-				val = value;
-				doAction();
-			}
-		}
-	}
-	
-	public void doAction()
-	{
-		if(onAction != null)
-			onAction(val);
-	}
-}
-
-/// <summary>
-/// Float version of ObsIntRange; values clamp to lowLimit..highLimit before listeners run.
-/// </summary>
-public struct ObsFloatRange
-{
-	private float val;
-	public float lowLimit;
-	public float highLimit;
-
-	private event System.Action<float> onAction;
-	public event System.Action<float> OnAction
-	{
-		add
-		{
-			if(onAction == null || !onAction.GetInvocationList().Contains(value))
-				onAction += value;
-		}
-		remove
-		{
-			onAction -= value;
-		}
-	}
-	public event System.Action<float> JustAction
-	{
-		add
-		{
-			onAction = null;
-			onAction += value;
-		}
-		remove
-		{
-			onAction -= value;
-		}
-	}
-	
-	public float VAL
-	{
-		get
-		{
-			return val;
-		}
-		set
-		{
-			{
-				val = value;
-				
-				if(val < lowLimit)
-				{
-					val = lowLimit;
-				}
-				else if(val > highLimit)
-				{
-					val = highLimit;
-				}
-				
-				doAction();
-			}
-		}
-	}
-	
-	public void doAction()
-	{
-		if(onAction != null)
-			onAction(val);
-	}
-
-	public static ObsFloatRange op_Implicit(float low, float high)
-	{
-		return new ObsFloatRange{lowLimit = low, highLimit = high};
-	}
-}
-#endregion
-
-/// <summary>
-/// A serializable int that fires OnValueChange on every set through Val; writing the field val
-/// directly skips the listeners.
-/// </summary>
-[System.Serializable]
-public class DCEncryptInt
-{
-	
-	[UnityEngine.SerializeField]
-	public int val;
-	
-	[UnityEngine.SerializeField]
-	public int Val
-	{
-		get
-		{
-			return val;
-		}
-		
-		set
-		{
-			val = value;
-			
-			if(onValueChange != null)
-				onValueChange(this.Val);
-		}
-	}
-
-	public DCEncryptInt()
-	{
-	}
-		
-	/// <summary>
-	/// Listeners are not serialized, so they must be added again after the object is loaded.
-	/// </summary>
-	[field: System.NonSerialized] 
-		private event System.Action<int> onValueChange;
-
-	public event System.Action<int> OnValueChange
-	{
-		add
-		{
-			if(onValueChange == null || !onValueChange.GetInvocationList().Contains(value))
-				onValueChange += value;
-		}
-		remove
-		{
-			onValueChange -= value;
-		}
-	}
-}
-
-/// <summary>
-/// A float version of DCEncryptInt; only sets through Val notify listeners.
-/// </summary>
-[System.Serializable]
-public class DCEncryptFloat
-{
-	
-	[UnityEngine.SerializeField]
-	public float val;
-	
-	[UnityEngine.SerializeField]
-	public float Val
-	{
-		get
-		{
-			return val;
-		}
-		
-		set
-		{
-			val = value;
-			
-			if(onValueChange != null)
-				onValueChange(this.Val);
-		}
-	}
-	
-	public DCEncryptFloat()
-	{
-	}
-		
-	[field: System.NonSerialized] 
-		private event System.Action<float> onValueChange;
-
-	public event System.Action<float> OnValueChange
-	{
-		add
-		{
-			if(onValueChange == null || !onValueChange.GetInvocationList().Contains(value))
-				onValueChange += value;
-		}
-		remove
-		{
-			onValueChange -= value;
-		}
+	public int CheckFreePlay() {
+        int lastShip = Instance.userData.Lastship;
+        int planeBuy = Instance.userData.buyPlaneData [lastShip].Plane;
+        Debug.Log("---------> planeBuy:" + planeBuy);
+		// Returns 1 when the last ship's Plane value is 1 or above 10.
+		if (planeBuy == 1 || (planeBuy > 10))
+			return 1;
+		return 0;
 	}
 }
