@@ -58,9 +58,9 @@ public class AppData : MonoBehaviour {
         // There is a fixed count of 44 stages, loaded from stage-01 to stage-44 plus the -off
         // images, with a bottom-left pivot and 48 pixels per unit. A missing texture gives null
         // and the width access throws.
-        stageOnSprite = new Sprite[44];
-        stageOffSprite = new Sprite[44];
-        for (int n1 = 0; n1 < 44; n1++) {
+        stageOnSprite = new Sprite[DCConst.maxStage];
+        stageOffSprite = new Sprite[DCConst.maxStage];
+        for (int n1 = 0; n1 < DCConst.maxStage; n1++) {
             string path = string.Format("stageImage/stage-{0}", (n1 + 1).ToString("00"));
             Texture2D tempTexture2D = Resources.Load(path) as Texture2D;
             stageOnSprite[n1] = Sprite.Create(tempTexture2D, new Rect(0, 0, tempTexture2D.width, tempTexture2D.height), Vector2.zero, 48f);
@@ -90,7 +90,7 @@ public class AppData : MonoBehaviour {
     }
 	public void UnloadStageSprite() {
 		// LoadStageSprite must have run first, or the arrays are null.
-		for (int n1 = 0; n1 < 44; n1++) {
+		for (int n1 = 0; n1 < DCConst.maxStage; n1++) {
 			Destroy(stageOnSprite[n1]);
 			Destroy(stageOffSprite[n1]);
 		}
