@@ -3,7 +3,7 @@ using UnityEngine;
 public class AdcolonyHandler : MonoBehaviour
 {
     /// <summary>
-    /// Holds only a static instance slot that no code shown here assigns.
+    /// Holds only a static instance slot, which nothing assigns.
     /// </summary>
     public static AdcolonyHandler Instance;
 }
