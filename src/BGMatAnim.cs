@@ -38,21 +38,21 @@ public class BGMatAnim : MonoBehaviour
     {
         float ratio;
         Vector2 scale;
-        float tieys;
+        float tilingX;
 
         // Offsets restart from zero on each enable, so the background snaps back to its starting
         // look.
-        this.c1Pos = this.c2Pos = this.c3Pos = (Vector2)(Vector3.zero);
+        c1Pos = c2Pos = c3Pos = Vector2.zero;
         // Each layer's y tiling becomes x tiling times height/width, so on a 1920x1080 screen an x
         // tiling of 2 gives a y tiling of about 3.56.
         ratio = (float)Screen.height / Screen.width;
 
         scale = sharedMat.GetTextureScale("_MainTex");
         sharedMat.SetTextureScale("_MainTex",new Vector2(scale.x,scale.x * ratio));
-        tieys = sharedMat.GetTextureScale("_MainTex2").x;
-        sharedMat.SetTextureScale("_MainTex2", new Vector2(tieys, tieys * ratio));
-        tieys = sharedMat.GetTextureScale("_Cloud").x;
-        sharedMat.SetTextureScale("_Cloud", new Vector2(tieys, tieys * ratio));
+        tilingX = sharedMat.GetTextureScale("_MainTex2").x;
+        sharedMat.SetTextureScale("_MainTex2", new Vector2(tilingX, tilingX * ratio));
+        tilingX = sharedMat.GetTextureScale("_Cloud").x;
+        sharedMat.SetTextureScale("_Cloud", new Vector2(tilingX, tilingX * ratio));
 
         if (DataClass.Instance != null)
         {
