@@ -26,7 +26,7 @@ public class BossHPGaugeUI : MonoBehaviour
 		
 		// The countdown stays frozen until BossHPChange first runs.
 		stopTime = true;
-        bossTime = 60;
+        bossTime = DCConst.bossTime;
 	}
 	
 	void OnDisable()
@@ -66,15 +66,15 @@ public class BossHPGaugeUI : MonoBehaviour
 		{
 			gaugeObj.SetActive(true);
 			bossTimeObj.SetActive(true);
-            bossTime = 60;
+            bossTime = DCConst.bossTime;
 			stopTime = false;
 		}
 		
-		float val = 0;
+		float ratio = 0;
 		if (max > 0)
-			val = (float)hp/max;
+			ratio = (float)hp/max;
 		
-		gauge.localScale = new Vector3(val, 1, 1);
+		gauge.localScale = new Vector3(ratio, 1, 1);
 
 		// Stops the timer when the boss dies so the escape event can no longer fire.
 		if (hp <= 0)
