@@ -161,29 +161,29 @@ public class BossManager : MonoBehaviour
         type = (int)op.bossMove;
         order = 1;
 
-        Vector3 vec3 = target.position;
-        Quaternion qua = Quaternion.identity;
+        Vector3 startPos = target.position;
+        Quaternion startRot = Quaternion.identity;
         // The boss starts 10 or 20 units off the target on the side it enters from, and faces
         // along its entry path.
         switch (op.bossAppear) {
             case BossOption.AppearType.down:
-                vec3.y += 10;
-                qua.eulerAngles = new Vector3(0,0,180);
+                startPos.y += 10;
+                startRot.eulerAngles = new Vector3(0,0,180);
                 break;
             case BossOption.AppearType.up:
-                vec3.y -= 10;
+                startPos.y -= 10;
                 break;
             case BossOption.AppearType.left:
-                qua.eulerAngles = new Vector3(0, 0, 90);
-                vec3.x += 20;
+                startRot.eulerAngles = new Vector3(0, 0, 90);
+                startPos.x += 20;
                 break;
             case BossOption.AppearType.right:
-                qua.eulerAngles = new Vector3(0, 0, 270);
-                vec3.x -= 20;
+                startRot.eulerAngles = new Vector3(0, 0, 270);
+                startPos.x -= 20;
                 break;
         }
-        tf.position = vec3;
-        tf.rotation = qua;
+        tf.position = startPos;
+        tf.rotation = startRot;
         matBlinkBlend = 0.0f;
 
         interval = new float[fireOption.Length];
@@ -304,7 +304,7 @@ public class BossManager : MonoBehaviour
                     {
                         // Damage is applied only when gameMode is 0 and tutorialStep is 1;
                         // otherwise the hit sound still plays.
-                        if ((int)DataClass.Instance.gameData.gameMode == 0 && SettingData.Instance.tutorialStep == 1)
+                        if (DataClass.Instance.gameData.gameMode == DCGameMode.Normal && SettingData.Instance.tutorialStep == 1)
                         {
                             hp -= (int)(laserPow * (DataClass.Instance.gameData.PowerMode == 0 ? 1.0f : 1.5f) * accumulateTime);
                         }
@@ -342,7 +342,7 @@ public class BossManager : MonoBehaviour
                 if (order == 1 || order == 2)
                 {
                     
-                    if ((int)DataClass.Instance.gameData.gameMode == 0 && SettingData.Instance.tutorialStep == 1)
+                    if (DataClass.Instance.gameData.gameMode == DCGameMode.Normal && SettingData.Instance.tutorialStep == 1)
                     {
                         hp -= blt.pow;
                     }
@@ -389,7 +389,7 @@ public class BossManager : MonoBehaviour
             case "laser":
                 laserIDList.Remove(other.name);
                 // A Curver is told the hit ended only when the last touching laser leaves.
-                if (laserIDList.Count == 0 && (bool)cv)
+                if (laserIDList.Count == 0 && cv)
                 {
                     cv.LaserHitEnd(tf);
                     cv = null;
@@ -597,8 +597,7 @@ public class BossManager : MonoBehaviour
         for (int i = 1; i < max; ++i)
         {
             yield return new WaitForSeconds(0.05f);
-            float deg = UnityEngine.Random.Range(-20, 20);
-            FireImmediately(op, deg);
+            FireImmediately(op, UnityEngine.Random.Range(-20, 20));
             OneShotMissileEffect("enemy_missile");
         }
     }
@@ -638,8 +637,7 @@ public class BossManager : MonoBehaviour
     void SetFreezing(bool state)
     {
         isLaser = state;
-        BossLookat com = anchor.GetComponent<BossLookat>();
-        com.freezing = state;
+        anchor.GetComponent<BossLookat>().freezing = state;
     }
 
     void SetFreezingDelay(float time)
@@ -655,14 +653,14 @@ public class BossManager : MonoBehaviour
     }
     #endregion
 
-    void LaserRecieve(EnemyLaserManager id)
+    void LaserRecieve(EnemyLaserManager laser)
     {
         if (laserBuller.Count == 0)
         {
             return;
         }
         // Called back by a laser when it ends, so it leaves the list Destruction clears.
-        laserBuller.Remove(id);
+        laserBuller.Remove(laser);
     }
 
 
