@@ -58,19 +58,18 @@ public class BulletManager : MonoBehaviour {
                 // homes.
                 if (isBaseUpDir == true && baseUpTime > 0.0f) {
                     baseUpTime -= Time.deltaTime;
-                    Quaternion qua = Quaternion.identity;
-                    myTF.rotation = Quaternion.Slerp(myTF.rotation, qua, Time.deltaTime * rotSpeed);
+                    myTF.rotation = Quaternion.Slerp(myTF.rotation, Quaternion.identity, Time.deltaTime * rotSpeed);
                 }
                 else {
                     Vector3 dir = (targetTF.position - myTF.position).normalized;
                     // Vector3.Angle is unsigned, 0 to 180, so a target on the right is mapped to
                     // 360 minus the angle: a target straight right gives 90, then 270.
-                    float dot = Vector3.Angle(Vector3.up, dir);
+                    float angle = Vector3.Angle(Vector3.up, dir);
                     if (targetTF.position.x > myTF.position.x) {
-                        dot = 360.0f - dot;
+                        angle = 360.0f - angle;
                     }
                     Quaternion qua = Quaternion.identity;
-                    qua.eulerAngles = new Vector3(0.0f, 0.0f, dot);
+                    qua.eulerAngles = new Vector3(0.0f, 0.0f, angle);
                     myTF.rotation = Quaternion.Slerp(myTF.rotation, qua, Time.deltaTime * rotSpeed);
                 }
 			}
@@ -79,8 +78,7 @@ public class BulletManager : MonoBehaviour {
                 // steering time remains.
                 targetTF = (EnemyControl.Instance == null) ? null : EnemyControl.Instance.FindNearEnemy(myTF.position);
 				if( targetTF == null && isBaseUpDir == true ) {
-					Quaternion qua = Quaternion.identity;
-					myTF.rotation = Quaternion.Slerp(myTF.rotation, qua, Time.deltaTime * rotSpeed );
+					myTF.rotation = Quaternion.Slerp(myTF.rotation, Quaternion.identity, Time.deltaTime * rotSpeed );
 				}
 			}
 		}
