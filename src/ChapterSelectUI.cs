@@ -77,10 +77,10 @@ public class ChapterSelectUI : MonoBehaviour {
     public void ButtonAct_Tab(int num)
     {
         currentChapterNum = num;
-        int laten = DataClass.Instance.userData.Laststage;
+        int lastStage = DataClass.Instance.userData.Laststage;
         // Keeps the position within the chapter and moves it to the new chapter: with 11 stages
         // per chapter, stage 25 (chapter 2, slot 3) becomes 36 on switching to chapter 3.
-        DataClass.Instance.userData.Laststage = laten % 11 + currentChapterNum * 11;
+        DataClass.Instance.userData.Laststage = lastStage % 11 + currentChapterNum * 11;
         UpdateBtn(true);
     }
 }
