@@ -149,10 +149,10 @@ public class Curver : MonoBehaviour {
 
 
 		// The line is drawn 2.5 times the collider width: a width of 0.4 gives a 1.0 line.
-		float sWidth = width * 2.5f;
+		float lineWidth = width * 2.5f;
 		lineRenderer.enabled = laserWidth == 0 ? false : true;
 
-		lineRenderer.SetWidth (sWidth, sWidth);
+		lineRenderer.SetWidth (lineWidth, lineWidth);
 
         laserPointer[0].SetPointerSize(width);
         laserPointer[1].SetPointerSize(width);
@@ -171,46 +171,44 @@ public class Curver : MonoBehaviour {
 	/// </summary>
 	void addColliderToLine (int index ,Vector3 startPos,Vector3 endPos)
 	{
-		BoxCollider2D obj;
+		BoxCollider2D box;
 		if (colliderObj.Count > index) {
-			obj = colliderObj[index];
+			box = colliderObj[index];
 		} else {
-			obj = new GameObject("Collider_" + index).AddComponent<BoxCollider2D> ();
-			obj.isTrigger = true;
-			obj.tag = "laser";
-			obj.gameObject.layer = LayerMask.NameToLayer ("pBullet");
-			colliderObj.Add(obj);
+			box = new GameObject("Collider_" + index).AddComponent<BoxCollider2D> ();
+			box.isTrigger = true;
+			box.tag = "laser";
+			box.gameObject.layer = LayerMask.NameToLayer ("pBullet");
+			colliderObj.Add(box);
 		}
 
 
-		obj.transform.parent = lineRenderer.transform;
+		box.transform.parent = lineRenderer.transform;
 
 
 		float distance = Vector3.Distance (startPos, endPos);
         
 		length += distance; 
 
-		obj.size = new Vector3 (distance, laserWidth, 1);
+		box.size = new Vector3 (distance, laserWidth, 1);
 
-		Vector3 pos = (startPos + endPos) / 2;
-		obj.transform.position = pos;
+		box.transform.position = (startPos + endPos) / 2;
 		
 
 		float degree = 90;
 
 		// Vertical segments keep 90 degrees. Otherwise the angle is atan(|dy|/|dx|), negated for
-		// down-right or up-left segments, so it falls within -90..90. 57.29578 converts radians to
-		// degrees. From (0,0) to (1,1) gives 45.
+		// down-right or up-left segments, so it falls within -90..90. From (0,0) to (1,1) gives 45.
 		if (startPos.x - endPos.x != 0) {
 			degree = startPos.x - endPos.x == 0 ? 0 : Mathf.Abs( startPos.y - endPos.y) / Mathf.Abs(startPos.x - endPos.x);
 			if (startPos.y < endPos.y && startPos.x > endPos.x || endPos.y < startPos.y && endPos.x > startPos.x) {
 				degree *= -1;
 			}
-			degree = 57.29578f * Mathf.Atan(degree);
+			degree = Mathf.Rad2Deg * Mathf.Atan(degree);
 		}
 		
 		
-		obj.transform.rotation= Quaternion.Euler (0, 0, degree);
+		box.transform.rotation= Quaternion.Euler (0, 0, degree);
 	}
 	/// <summary>
 	/// mat is re-read at the end so the scrolling applies to the new material. The sound switches
