@@ -48,26 +48,26 @@ public class CircleTest : MonoBehaviour {
 		
 		points.Add(arrayToCurve[0]);//加入起點
 		
-		int num = 0;
-		float radis = Vector3.Distance(arrayToCurve[0] , arrayToCurve[1]);
+		int step = 0;
+		float radius = Vector3.Distance(arrayToCurve[0] , arrayToCurve[1]);
 		while(true)
 		{
-			num++;
-			float degree = 180 - num * 90 / smoothness;
-			points.Add(CircleEquation(arrayToCurve [ 1 ] , radis  , degree));
+			step++;
+			float degree = 180 - step * 90 / smoothness;
+			points.Add(CircleEquation(arrayToCurve [ 1 ] , radius  , degree));
 			// The loop stops at the first angle at or below 0, so a step that does not divide 180
 			// overshoots past 0.
 			if(degree <= 0)
 			break;
 		}
 		
-		num = 0;
-		radis = Vector3.Distance(arrayToCurve[2] , arrayToCurve[3]);
+		step = 0;
+		radius = Vector3.Distance(arrayToCurve[2] , arrayToCurve[3]);
 		while(true)
 		{
-			num++;
-			float degree = 180 + num * 90 / smoothness;
-			points.Add(CircleEquation(arrayToCurve [ 2 ] , radis  , degree));
+			step++;
+			float degree = 180 + step * 90 / smoothness;
+			points.Add(CircleEquation(arrayToCurve [ 2 ] , radius  , degree));
 			if(degree >= 450)
 			break;
 		}
