@@ -36,13 +36,13 @@ public class DlgExitUI : MonoBehaviour {
 		if (adLoaded)
 		{
 			Debug.Log("adLoaded!");
-			Texture2D bannerView = customNativeTemplateAd.GetTexture2D("MainImage");
-			string  con1 = customNativeTemplateAd.GetText("Headline");
-			Rect rect = new Rect(0, 0,  bannerView.width,  bannerView.height);
+			Texture2D mainImage = customNativeTemplateAd.GetTexture2D("MainImage");
+			string  headline = customNativeTemplateAd.GetText("Headline");
+			Rect rect = new Rect(0, 0,  mainImage.width,  mainImage.height);
 			
 			// The pivot is the bottom-left corner, at 100 pixels per unit.
-			adView.sprite = Sprite.Create(bannerView, rect, new Vector2(0, 0), 100f);
-			con.text =  con1;
+			adView.sprite = Sprite.Create(mainImage, rect, new Vector2(0, 0), 100f);
+			con.text =  headline;
 			
 			
 			string templateId = customNativeTemplateAd.GetCustomTemplateId();
