@@ -74,9 +74,9 @@ public class DodgeItemUI : MonoBehaviour {
 			return;
 
 		// Grades below 4 use the green effect and higher grades the red one.
-		Transform t = PoolManagerUtility.Spawn(string.Empty, grade<4?destroyGreenFxPrefab:destroyRedFxPrefab, "UIAnchor");
-		t.localScale = Vector3.one;
-		t.position = gemImage[currentSelectGem].transform.position ;
+		Transform fx = PoolManagerUtility.Spawn(string.Empty, grade<4?destroyGreenFxPrefab:destroyRedFxPrefab, "UIAnchor");
+		fx.localScale = Vector3.one;
+		fx.position = gemImage[currentSelectGem].transform.position ;
 
 		if(currentSelectGem < 5)
 		{
@@ -100,7 +100,7 @@ public class DodgeItemUI : MonoBehaviour {
 
 	void UpdateSlot()
 	{
-		for(int i=0; i<6; i++)
+		for(int i=0; i<DCConst.maxDodgeItem; i++)
 		{
 			int grade = DCConst.ItemID2Number(DataClass.Instance.userData.inventoryData[i].Slot);
 			gemImage[i].sprite = gemSprite[grade];
@@ -125,7 +125,7 @@ public class DodgeItemUI : MonoBehaviour {
 	/// </summary>
 	int GetLastBlankSlot()
 	{
-		for(int i=0; i<6; i++)
+		for(int i=0; i<DCConst.maxDodgeItem; i++)
 		{
 			if(DataClass.Instance.userData.inventoryData[i].Slot == 0)
 				return i;
@@ -147,9 +147,9 @@ public class DodgeItemUI : MonoBehaviour {
 		// number num+1.
 		if(DataClass.Instance.userData.ConsumeCost(AppData.Instance.dodgeItemData[num].cost))
 		{
-			Transform t = PoolManagerUtility.Spawn(string.Empty, buyFxPrefab, "UIAnchor");
-			t.localScale = Vector3.one;
-			t.position = gemImage[lastSlot].transform.position ;
+			Transform fx = PoolManagerUtility.Spawn(string.Empty, buyFxPrefab, "UIAnchor");
+			fx.localScale = Vector3.one;
+			fx.position = gemImage[lastSlot].transform.position ;
 
 			DataClass.Instance.userData.inventoryData[lastSlot].Slot = DCConst.Number2ItemID(num+1);
 			UpdateSlot();
