@@ -77,7 +77,7 @@ public class EnemyBulletManager : MonoBehaviour
 			}
 		}
 
-		transform.transform.Translate( Vector3.up * speed * Time.deltaTime);
+		transform.Translate( Vector3.up * speed * Time.deltaTime);
 	}
 
 	public GameObject destructPtcPrefab;

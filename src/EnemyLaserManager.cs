@@ -50,8 +50,8 @@ public class EnemyLaserManager : MonoBehaviour {
 		recieve = _recieve;
 
 		// 이펙트----------------------
-		GameObject p2 = PrefabProvider.Instance.GetPrefabObject("ptc-laserPoint");
-		dFx = PoolManagerUtility.Spawn("fx", p2, null);
+		GameObject laserPointPrefab = PrefabProvider.Instance.GetPrefabObject("ptc-laserPoint");
+		dFx = PoolManagerUtility.Spawn("fx", laserPointPrefab, null);
 		dFx.position = transf.position;
 		dFx.rotation = transf.rotation;
 		dFx.Translate( move );
@@ -59,38 +59,37 @@ public class EnemyLaserManager : MonoBehaviour {
 
 		lineRenderer.enabled = true;
 		
-		float s = 0.5f;
-		lineRenderer.SetWidth(s, s);
+		float width = 0.5f;
+		lineRenderer.SetWidth(width, width);
 		lineRenderer.SetPosition(0, pos[0].position);
 		lineRenderer.SetPosition(1, pos[1].position);
 
 		float dis = Vector3.Distance(pos[0].position, pos[1].position);
 		
 		// The collider spans both endpoints: its length is their distance and its width is 0.5.
-		colliderObj.size = new Vector2( dis, s );
+		colliderObj.size = new Vector2( dis, width );
 
-		Vector3 colPos = (pos[0].position + pos[1].position) / 2.0f;
-		colliderObj.transform.position = colPos;
+		colliderObj.transform.position = (pos[0].position + pos[1].position) / 2.0f;
 		
 
-		float radZ = 90.0f;
+		float angleZ = 90.0f;
 
 		if( pos[0].position.x - pos[1].position.x != 0.0f ) {
 			// Slope of the beam, negated when the points run up-left or down-right, then turned
 			// into degrees. Points (0,0) and (1,1) give slope 1, which is 45 degrees. A vertical
 			// beam keeps 90.
-			radZ = Mathf.Abs(pos[0].position.y - pos[1].position.y) / Mathf.Abs(pos[0].position.x - pos[1].position.x);
+			angleZ = Mathf.Abs(pos[0].position.y - pos[1].position.y) / Mathf.Abs(pos[0].position.x - pos[1].position.x);
 			
 			if( (pos[0].position.y<pos[1].position.y && pos[0].position.x>pos[1].position.x) || 
 				pos[1].position.y<pos[0].position.y && pos[1].position.x>pos[0].position.x ) {
 				
-				radZ *= -1.0f;
+				angleZ *= -1.0f;
 			}
 				
-			radZ = 57.29578f*Mathf.Atan( radZ );
+			angleZ = Mathf.Rad2Deg*Mathf.Atan( angleZ );
 		}
 		
-		colliderObj.transform.rotation = Quaternion.Euler( 0.0f, 0.0f, radZ );
+		colliderObj.transform.rotation = Quaternion.Euler( 0.0f, 0.0f, angleZ );
 
 
 		// Warning phase ends at 1 s and the beam ends at 3 s.

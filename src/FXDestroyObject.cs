@@ -7,7 +7,7 @@ public class FXDestroyObject : MonoBehaviour {
     /// </summary>
     public void EndAnimation()
     {
-        PoolManagerUtility.Despawn("fx" ,this.transform , false );
+        PoolManagerUtility.Despawn("fx" ,transform , false );
     }
 
 }

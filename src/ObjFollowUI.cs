@@ -13,7 +13,7 @@ public class ObjFollowUI : MonoBehaviour {
 	/// camera to the UI camera.
 	/// </summary>
 	void Awake () {
-		myTrans = this.transform;
+		myTrans = transform;
 	}
 	
 	/// <summary>
