@@ -89,8 +89,8 @@ public class EnemyControl : MonoBehaviour {
             patternNumber = 1;
         }
         patternID = patternNumber;
-		string tk = string.Format( "pd{0:000}", patternNumber );
-		pd = PatternData.dict.ContainsKey(tk) ? PatternData.dict[tk] : null;
+		string key = string.Format( "pd{0:000}", patternNumber );
+		pd = PatternData.dict.ContainsKey(key) ? PatternData.dict[key] : null;
         if( pd == null ) {
             Debug.Log( "No pattern data: " + patternNumber );
             return;

@@ -27,8 +27,8 @@ public class EnemyPrefabProvider : MonoBehaviour {
 
 	public GameObject GetStageBoss(int stage) {
 		if (stageEnemy.Length > stage && stageEnemy [stage].boss.Length > 0) {
-			int random = Random.Range (0, stageEnemy[stage].boss.Length);
-			return stageEnemy [stage].boss[random];
+			int bossIndex = Random.Range (0, stageEnemy[stage].boss.Length);
+			return stageEnemy [stage].boss[bossIndex];
 		}
 		return null;
 	}
@@ -37,12 +37,12 @@ public class EnemyPrefabProvider : MonoBehaviour {
 		if (stageEnemy.Length > stage && stageEnemy[stage].enemy.Length > 0) {
 			// Percent chance of the first enemy type: stage 5 gives 80. From stage 85 on it is
 			// never chosen.
-			int random = 85 - DataClass.Instance.gameData.GameStage;
+			int firstTypeChance = 85 - DataClass.Instance.gameData.GameStage;
 
 			// Otherwise another type is picked uniformly, since the int Random.Range excludes its
 			// maximum; a stage with one type always gets it.
-			int random1 = Random.Range (0, 100) < random || stageEnemy [stage].enemy.Length == 1 ? 0 : Random.Range (1, stageEnemy [stage].enemy.Length);
-			return stageEnemy [stage].enemy [random1];
+			int enemyIndex = Random.Range (0, 100) < firstTypeChance || stageEnemy [stage].enemy.Length == 1 ? 0 : Random.Range (1, stageEnemy [stage].enemy.Length);
+			return stageEnemy [stage].enemy [enemyIndex];
 		}
 		return null;
 	}
