@@ -99,11 +99,11 @@ public class GameControl: MonoBehaviour {
 	public void AppearPlane() {
 		PlayerControl.Instance.StatPlayer();
 	}
-    public void SetPlayerControl(bool isBool) {
-        PlayerControl.Instance.IsControll = isBool;
+    public void SetPlayerControl(bool isOn) {
+        PlayerControl.Instance.IsControll = isOn;
     }
-    public void SetCameraFollowMove(bool isBool) {
-        CameraControl.Instance.isControll = isBool;
+    public void SetCameraFollowMove(bool isOn) {
+        CameraControl.Instance.isControll = isOn;
     }
     public void PlayerMoveToOut()
     {
@@ -169,16 +169,16 @@ public class GameControl: MonoBehaviour {
 				adPause = false;
 				return;
 			}
-			GameObject UIAnchorOver = GameObject.FindGameObjectWithTag("UIAnchorOver");
-			if (UIAnchorOver != null) {
-				Transform uiAnchorOver = UIAnchorOver.transform;
+			GameObject anchorOverObj = GameObject.FindGameObjectWithTag("UIAnchorOver");
+			if (anchorOverObj != null) {
+				Transform uiAnchorOver = anchorOverObj.transform;
 				int childCount = uiAnchorOver.childCount;
 				Transform child;
 				// Children are checked from last to first. Any active overlap, instance or
 				// non-backable popup here means a dialog is already open, so no exit dialog is
 				// added.
-				for (int n1 = childCount - 1; n1 >= 0; n1--) {
-					child = uiAnchorOver.GetChild(n1);
+				for (int i = childCount - 1; i >= 0; i--) {
+					child = uiAnchorOver.GetChild(i);
 					if (child.gameObject.activeSelf) {
 						switch (child.tag)
 						{
@@ -190,12 +190,12 @@ public class GameControl: MonoBehaviour {
 					}
 				}
 			}
-			GameObject UIAnchor = GameObject.FindGameObjectWithTag("UIAnchor");
-			if (UIAnchor != null) {
-				Transform uiAnchor = UIAnchor.transform;
+			GameObject anchorObj = GameObject.FindGameObjectWithTag("UIAnchor");
+			if (anchorObj != null) {
+				Transform uiAnchor = anchorObj.transform;
 				int childCount = uiAnchor.childCount;
-				for (int n1 = childCount - 1; n1 >= 0; n1--) {
-					Transform child = uiAnchor.GetChild(n1);
+				for (int i = childCount - 1; i >= 0; i--) {
+					Transform child = uiAnchor.GetChild(i);
 					if (child.gameObject.activeSelf) {
 						switch (child.tag)
 						{
@@ -225,9 +225,9 @@ public class GameControl: MonoBehaviour {
 	private bool BackEventProc(Transform uiAnchor) {
 		int childCount = uiAnchor.childCount;
 		Transform child;
-		for (int n1 = childCount - 1; n1 >= 0; n1--)
+		for (int i = childCount - 1; i >= 0; i--)
 		{
-			child = uiAnchor.GetChild(n1);
+			child = uiAnchor.GetChild(i);
 			if (child.tag == "UIDontBack" && child.gameObject.activeSelf)  // 뒤로 갈 수 없는 것
 			{
 				child.gameObject.SendMessage("BackEvent", SendMessageOptions.DontRequireReceiver);
@@ -273,7 +273,7 @@ public class GameControl: MonoBehaviour {
 		// only if neither handles it does the exit dialog open.
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			if (Application.isLoadingLevel == true)
+			if (Application.isLoadingLevel)
 				return;
 			
 			DCUtility.soundPopAtOrigin("cancle", false);
@@ -301,7 +301,7 @@ public class GameControl: MonoBehaviour {
 		
 		Debug.Log("PopAppExitDialogue");
 		exitMenuIsPop = true;
-        PrefabProvider.Instance. InstancePrefab("dlgExit", Vector3.zero, Quaternion.identity, null, "UIAnchorOver");
+        PrefabProvider.Instance.InstancePrefab("dlgExit", Vector3.zero, Quaternion.identity, null, "UIAnchorOver");
 	}
 
 	public void ShowBanner() {
