@@ -77,14 +77,14 @@ public class GameResultUI : MonoBehaviour {
 		destroyText.text = gameData.GetDestroy.ToString();
 
 		//scoreText
-		int chepterScore = DCConst.GetChepterHP(gameData.GameStage/11 + 1);
+		int chapterScore = DCConst.GetChepterHP(gameData.GameStage/11 + 1);
 		// Stages are grouped 11 per chapter, for example stage 25 is in chapter 3 and gives 3*10 =
 		// 30.
 		int gameStageScore = (gameData.GameStage%11)*10;
 
 		// A clear adds 30000 divided by play time, so a 100 second clear adds 300. A clear with
 		// PlayTime 0 would divide by zero.
-		int getScoreLocal = (int)gameData.GetScore + chepterScore + gameStageScore + (gameData.StageClear==0?0:(30000/gameData.PlayTime));
+		int getScoreLocal = (int)gameData.GetScore + chapterScore + gameStageScore + (gameData.StageClear==0?0:(30000/gameData.PlayTime));
 		scoreText.text = "+" + getScoreLocal;
 
 		//coinText
@@ -92,15 +92,15 @@ public class GameResultUI : MonoBehaviour {
 
 		//bonusText
 		int bonusFlower = gameData.StageClear+(gameData.StageClear==2?(gameData.PlaneHit?0:1):0);
-		int getBonusCoin = gameData.StageClear==0?0:(gameStageScore*bonusFlower + chepterScore);
+		int getBonusCoin = gameData.StageClear==0?0:(gameStageScore*bonusFlower + chapterScore);
 		bonusText.text = "+" + getBonusCoin;
 
-		//privisous
+		//previous
 		long beforeScore = userData.score;
 		int beforeCoin = userData.Coin;
 
 		//reward
-		long totalScore = beforeScore + (long)getScoreLocal;
+		long totalScore = beforeScore + getScoreLocal;
 		int totalCoin = beforeCoin + gameData.GetCoin + getBonusCoin;
 
 		userData.score = totalScore;
@@ -155,7 +155,7 @@ public class GameResultUI : MonoBehaviour {
 
 		if(Social.localUser.authenticated)
 		{
-			Social.ReportScore((long)totalScore, "YOUR_LEADERBOARD_ID", delegate(bool success) {
+			Social.ReportScore(totalScore, "YOUR_LEADERBOARD_ID", delegate(bool success) {
 			});
 		} 
 	}
