@@ -15,7 +15,7 @@ public class HitDamage : MonoBehaviour
 	private Transform myTrans;
 	private Animator anim;
 	private float startTime;
-	private bool ff;
+	private bool isFlipped;
 
 	void Awake()
 	{
@@ -33,7 +33,7 @@ public class HitDamage : MonoBehaviour
 	public void Init()
 	{
 		// Each enable flips the vertical scale sign, so consecutive hits show mirrored flashes.
-		myTrans.localScale = new Vector3(dScale.x, ((ff=!ff) ? 1:-1)*dScale.y, dScale.z);
+		myTrans.localScale = new Vector3(dScale.x, ((isFlipped=!isFlipped) ? 1:-1)*dScale.y, dScale.z);
 		startTime = Time.time;
 		anim.Play("pop", 0, 0);
 	}
@@ -48,15 +48,12 @@ public class HitDamage : MonoBehaviour
 	
 	private void ResizeSpriteToScreen()
 	{
-		float _width = defaultX;
-		float _height = defaultY;
-		
 		// Fits the sprite to the camera view; defaultX by defaultY is the sprite size the scale is
 		// based on.
 		float screenCamWidth = Camera.main.orthographicSize * scaleFit;
 		// Width follows the screen aspect; for example 10.59 at 1920x1080 gives about 18.8.
 		float projectCamWidth = screenCamWidth/Screen.height * Screen.width;
-		dScale = new Vector3(projectCamWidth / _width, screenCamWidth / _height, 1);
-		transform.localScale = new Vector3(projectCamWidth / _width, screenCamWidth / _height, 1);
+		dScale = new Vector3(projectCamWidth / defaultX, screenCamWidth / defaultY, 1);
+		transform.localScale = new Vector3(projectCamWidth / defaultX, screenCamWidth / defaultY, 1);
 	}
 }
