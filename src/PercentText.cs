@@ -32,19 +32,19 @@ public class PercentText : MonoBehaviour {
     }
     else {
       // Rounded to one decimal first, so the decimal digit below stays within 0..9.
-      float culculValue = Mathf.RoundToInt(val * 1000) / 10f;
+      float roundedPercent = Mathf.RoundToInt(val * 1000) / 10f;
       int intValue = 0;
       // Truncates toward zero, e.g. -0.123 gives -12.3, so intValue is -12 and the decimal digit
       // is 3.
       if (val >= 0)
-        intValue = Mathf.FloorToInt(culculValue);
+        intValue = Mathf.FloorToInt(roundedPercent);
       else {
-        if (Mathf.FloorToInt (culculValue) < culculValue)
-          intValue = Mathf.FloorToInt (culculValue) + 1;
+        if (Mathf.FloorToInt (roundedPercent) < roundedPercent)
+          intValue = Mathf.FloorToInt (roundedPercent) + 1;
         else
-          intValue = Mathf.FloorToInt (culculValue);
+          intValue = Mathf.FloorToInt (roundedPercent);
       }
-      int smallValue = Mathf.RoundToInt ((Mathf.Abs (culculValue - intValue) * 10));
+      int smallValue = Mathf.RoundToInt ((Mathf.Abs (roundedPercent - intValue) * 10));
       // A zero decimal digit is dropped, e.g. 0.25 shows as 25%.
       if (smallValue > 0)
         percentText.text = (string.IsNullOrEmpty(prefix) ? string.Empty : prefix) + string.Format("{0}.<size={1}>{2}%</size>", intValue, lowTextSize, smallValue);
