@@ -48,12 +48,12 @@ public class PlayerControl: MonoBehaviour {
 	int touchID = 0;
     void Start() {
         // 보더 영역을 정해줌...
-        float ch = Camera.main.orthographicSize * 2.0f;
-        float cw = ch *  Screen.width / Screen.height;
-        boundary.xMin = -(cw / 2f);
-        boundary.xMax = cw / 2f;
-        boundary.yMin = -(ch / 2f);
-        boundary.yMax = ch / 2f;
+        float camHeight = Camera.main.orthographicSize * 2.0f;
+        float camWidth = camHeight *  Screen.width / Screen.height;
+        boundary.xMin = -(camWidth / 2f);
+        boundary.xMax = camWidth / 2f;
+        boundary.yMin = -(camHeight / 2f);
+        boundary.yMax = camHeight / 2f;
 
         mainPlayer = GameObject.FindGameObjectWithTag("Player");
         rb = mainPlayer.GetComponent<Rigidbody2D>();
@@ -91,7 +91,7 @@ public class PlayerControl: MonoBehaviour {
             } else if (Input.GetMouseButton(0) && touchStart) {
 				// The drag is relative: the plane keeps its offset from where the finger started.
 				// With sensitive 1.5, a finger moving 2 units right moves the plane 3.
-				rb.position = (Vector2)(backPlayer + (Camera.main.ScreenToWorldPoint(Input.mousePosition) - dragPos) * SettingData.Instance.sensitive);
+				rb.position = backPlayer + (Camera.main.ScreenToWorldPoint(Input.mousePosition) - dragPos) * SettingData.Instance.sensitive;
 				// The result is clamped to the camera rectangle from Start.
 				rb.position = new Vector3(Mathf.Clamp(rb.position.x, boundary.xMin, boundary.xMax), Mathf.Clamp(rb.position.y, boundary.yMin, boundary.yMax), 0);
 
@@ -140,7 +140,7 @@ public class PlayerControl: MonoBehaviour {
 						break;
 					case TouchPhase.Moved:
 						if (touchStart && touchID == touch.fingerId) {
-							rb.position = (Vector2)(backPlayer + (Camera.main.ScreenToWorldPoint(touch.position) - dragPos) * SettingData.Instance.sensitive);
+							rb.position = backPlayer + (Camera.main.ScreenToWorldPoint(touch.position) - dragPos) * SettingData.Instance.sensitive;
 							rb.position = new Vector3(Mathf.Clamp(rb.position.x, boundary.xMin, boundary.xMax), Mathf.Clamp(rb.position.y, boundary.yMin, boundary.yMax), 0);
 
 							if (!once) {
@@ -206,14 +206,14 @@ public class PlayerControl: MonoBehaviour {
             }
         }
         if (rotationStart) {
-            Quaternion temp = Quaternion.Euler(0, 0, currentAngle);
+            Quaternion targetRotation = Quaternion.Euler(0, 0, currentAngle);
             // Slerp by deltaTime*10 eases in but never lands exactly, so the rotation snaps to the
             // target once within 1 degree.
-            mainPlayer.transform.rotation = Quaternion.Slerp(mainPlayer.transform.rotation, temp, Time.deltaTime * 10);
-            float deg2 = Quaternion.Angle(mainPlayer.transform.rotation, temp);
-			if (deg2 < 1f) {
+            mainPlayer.transform.rotation = Quaternion.Slerp(mainPlayer.transform.rotation, targetRotation, Time.deltaTime * 10);
+            float angleLeft = Quaternion.Angle(mainPlayer.transform.rotation, targetRotation);
+			if (angleLeft < 1f) {
 				rotationStart = false;
-                mainPlayer.transform.rotation = temp;
+                mainPlayer.transform.rotation = targetRotation;
             }
         }
     }
@@ -256,37 +256,37 @@ public class PlayerControl: MonoBehaviour {
 
 		int remainder = coin % 10;
 		if (coin >= 100 && remainder == 0) {
-			// Here coin10 holds a twentieth of the amount.
-			int coin10 = coin / 20;
+			// Here coinEach holds a twentieth of the amount.
+			int coinEach = coin / 20;
             for (int i = 0; i < 20; i++)
             {
-                GameObject clone = PrefabProvider.Instance.GetPrefabObject("coin");
-                CoinAnim coinAnim = (PoolManagerUtility.Spawn("fx", clone, null)).GetComponent<CoinAnim>();
-				coinAnim.AddCoin(coin10, position);
+                GameObject coinPrefab = PrefabProvider.Instance.GetPrefabObject("coin");
+                CoinAnim coinAnim = (PoolManagerUtility.Spawn("fx", coinPrefab, null)).GetComponent<CoinAnim>();
+				coinAnim.AddCoin(coinEach, position);
 				yield return new WaitForSeconds(0.07f);
 			}
 			// For multiples of 10, coin % 20 is 0 or 10, so one extra 10 covers the rounding.
 			if (coin % 20 > 0)
 			{
-				GameObject clone = PrefabProvider.Instance.GetPrefabObject("coin");
-				CoinAnim coinAnim = (PoolManagerUtility.Spawn("fx", clone, null)).GetComponent<CoinAnim>();
+				GameObject coinPrefab = PrefabProvider.Instance.GetPrefabObject("coin");
+				CoinAnim coinAnim = (PoolManagerUtility.Spawn("fx", coinPrefab, null)).GetComponent<CoinAnim>();
 				coinAnim.AddCoin(10, position);
 				yield return new WaitForSeconds(0.07f);
 			}
 		} else if (coin >= 10) {
-			int coin10 = coin / 10;
+			int coinEach = coin / 10;
 			for (int i = 0; i < 10; i++)
 			{
-				GameObject clone = PrefabProvider.Instance.GetPrefabObject("coin");
-				CoinAnim coinAnim = (PoolManagerUtility.Spawn("fx", clone, null)).GetComponent<CoinAnim>();
-				coinAnim.AddCoin(coin10, position);
+				GameObject coinPrefab = PrefabProvider.Instance.GetPrefabObject("coin");
+				CoinAnim coinAnim = (PoolManagerUtility.Spawn("fx", coinPrefab, null)).GetComponent<CoinAnim>();
+				coinAnim.AddCoin(coinEach, position);
 				yield return new WaitForSeconds(0.07f);
 			}
 		}
 		for (int i = 0; i < remainder; i++)
 		{
-			GameObject clone = PrefabProvider.Instance.GetPrefabObject("coin");
-			CoinAnim coinAnim = (PoolManagerUtility.Spawn("fx", clone, null)).GetComponent<CoinAnim>();
+			GameObject coinPrefab = PrefabProvider.Instance.GetPrefabObject("coin");
+			CoinAnim coinAnim = (PoolManagerUtility.Spawn("fx", coinPrefab, null)).GetComponent<CoinAnim>();
 			coinAnim.AddCoin(1, position);
 			yield return new WaitForSeconds(0.1f);
 		}
