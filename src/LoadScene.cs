@@ -86,7 +86,7 @@ public class LoadScene : MonoBehaviour
 		// Stops Update so a manual press cannot be followed by the automatic start.
 		isStart = false;
 
-		DCAnimation.AddWaitAnim(this.gameObject, 0.2f, ExecuteStart, true, true);
+		DCAnimation.AddWaitAnim(gameObject, 0.2f, ExecuteStart, true, true);
 	}
 
 	void ExecuteStart()

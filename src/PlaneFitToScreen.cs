@@ -16,13 +16,13 @@ public class PlaneFitToScreen : MonoBehaviour
 
     void Awake()
     {
-        this.myTrans = this.transform;
-        this.myTrans.localScale = this.defaultScale;
+        myTrans = transform;
+        myTrans.localScale = defaultScale;
 
         // With a zero x default, dRatio stays 1 and OnEnable and Update skip scaling.
         if (defaultScale.x > 0)
         {
-            this.dRatio = this.defaultScale.y / this.defaultScale.x;
+            dRatio = defaultScale.y / defaultScale.x;
         }
     }
 
@@ -36,7 +36,7 @@ public class PlaneFitToScreen : MonoBehaviour
     }
     void Update()
     {
-        if (this.updateEveryFrame == false || this.defaultScale.x == 0f)
+        if (updateEveryFrame == false || defaultScale.x == 0f)
         {
             return;
         }
@@ -51,13 +51,13 @@ public class PlaneFitToScreen : MonoBehaviour
         // scale and widen x, so the plane always covers the screen.
         if (ratio > 0)
         {
-            if (ratio < this.dRatio)
+            if (ratio < dRatio)
             {
-                this.myTrans.localScale = new Vector3(this.defaultScale.y * this.multiplier / ratio, this.defaultScale.y * this.multiplier, 0f);
+                myTrans.localScale = new Vector3(defaultScale.y * multiplier / ratio, defaultScale.y * multiplier, 0f);
             }
-            else if (ratio >= this.dRatio)
+            else if (ratio >= dRatio)
             {
-                this.myTrans.localScale = new Vector3(this.defaultScale.x * this.multiplier, this.defaultScale.x * ratio * this.multiplier, 0f);
+                myTrans.localScale = new Vector3(defaultScale.x * multiplier, defaultScale.x * ratio * multiplier, 0f);
             }
         }
     }
