@@ -30,17 +30,17 @@ public static class NotEnoughCredit
             dlg.Init(string.Empty, SpriteProvider.Instance.GetSprite("flower"),
                      Localization.Get("notEnoughFlower"),
                      Localization.Get("gotoShop"), Localization.Get("no"),
-                     (int num) =>
+                     (int buttonIndex) =>
             {
                 // The caller's callback runs before any shop navigation, and gets the same button
                 // index.
                 if (selectAction != null)
                 {
-                    selectAction(num);
+                    selectAction(buttonIndex);
                 }
 
                 // Index 0 is the "go to shop" button; any other index only closes the dialog.
-                if (num == 0)
+                if (buttonIndex == 0)
                 {
                     GameObjectProvider.Instance.GetObject("mainMenu").GetComponent<MainMenuUI>().ButtonToShop();
                 }
@@ -53,14 +53,14 @@ public static class NotEnoughCredit
             dlg.Init(string.Empty, SpriteProvider.Instance.GetSprite("coin"),
                      Localization.Get("notEnoughCoin"),
                      Localization.Get("gotoShop"), Localization.Get("no"),
-                     (int num) =>
+                     (int buttonIndex) =>
             {
                 if (selectAction != null)
                 {
-                    selectAction(num);
+                    selectAction(buttonIndex);
                 }
 
-                if (num == 0)
+                if (buttonIndex == 0)
                 {
                     GameObjectProvider.Instance.GetObject("mainMenu").GetComponent<MainMenuUI>().ButtonToShop();
                 }
