@@ -31,8 +31,7 @@ public class LoadScene : MonoBehaviour
 	{
 		state = 0;
 
-		string langCode = SettingData.GetLanCodeAtAppStart();
-		Localization.language = langCode;
+		Localization.language = SettingData.GetLanCodeAtAppStart();
 
 		gaugeObj.transform.localScale = new Vector3(0, 1, 1);
 
