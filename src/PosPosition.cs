@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class PosPosition : MonoBehaviour
@@ -26,18 +25,18 @@ public class PosPosition : MonoBehaviour
 	private void Start()
 	{
 		tf = GetComponent<Transform>();
-		left = (90f + angle) * ((float)Math.PI / 180f);
-		right = (90f - angle) * ((float)Math.PI / 180f);
+		left = (90f + angle) * Mathf.Deg2Rad;
+		right = (90f - angle) * Mathf.Deg2Rad;
 	}
 
 	private void OnEnable()
 	{
 		if (id == 1)
 		{
-			GameObject gameObject = GameObject.FindGameObjectWithTag("Player");
-			if ((bool)gameObject)
+			GameObject player = GameObject.FindGameObjectWithTag("Player");
+			if (player)
 			{
-				tm = gameObject.GetComponent<PlaneManager>().mainPlanes.GetComponent<TiltManager>();
+				tm = player.GetComponent<PlaneManager>().mainPlanes.GetComponent<TiltManager>();
 			}
 		}
 	}
@@ -45,44 +44,42 @@ public class PosPosition : MonoBehaviour
 	private void Update()
 	{
 		Vector3 localPosition = tf.localPosition;
-		float num = targetEnd.localPosition.y;
-		num *= (float)(id + 1) / 5f;
-		if (DataClass.Instance.gameData.PowerMode == 1 && num < minY)
+		float height = targetEnd.localPosition.y;
+		height *= (id + 1) / 5f;
+		if (DataClass.Instance.gameData.PowerMode == 1 && height < minY)
 		{
-			num = minY;
+			height = minY;
 		}
-		localPosition.y = num;
-		float num2 = 0f;
+		localPosition.y = height;
+		float offset = 0f;
 		switch (id)
 		{
 		case 3:
-			num2 = (targetEnd.localPosition.x - targetStart.localPosition.x) * 2f / 3f;
-			localPosition.x = targetStart.localPosition.x + num2;
+			offset = (targetEnd.localPosition.x - targetStart.localPosition.x) * 2f / 3f;
+			localPosition.x = targetStart.localPosition.x + offset;
 			break;
 		case 2:
-			num2 = (targetEnd.localPosition.x - targetStart.localPosition.x) / 3f;
-			localPosition.x = targetStart.localPosition.x + num2;
+			offset = (targetEnd.localPosition.x - targetStart.localPosition.x) / 3f;
+			localPosition.x = targetStart.localPosition.x + offset;
 			break;
 		case 1:
 			if (DataClass.Instance.gameData.PowerMode == 1)
 			{
 				if (tm == null)
 				{
-					GameObject gameObject = GameObject.FindGameObjectWithTag("SubCamera");
-					if ((bool)gameObject)
+					GameObject subCamera = GameObject.FindGameObjectWithTag("SubCamera");
+					if (subCamera)
 					{
-						tm = gameObject.GetComponent<WeaponCameraManager>().GetTiltManager();
+						tm = subCamera.GetComponent<WeaponCameraManager>().GetTiltManager();
 					}
 				}
 				if (tm.currentDir == PlaneDir.left)
 				{
-					float x = num * Mathf.Cos(left);
-					localPosition.x = x;
+					localPosition.x = height * Mathf.Cos(left);
 				}
 				else if (tm.currentDir == PlaneDir.right)
 				{
-					float x2 = num * Mathf.Cos(right);
-					localPosition.x = x2;
+					localPosition.x = height * Mathf.Cos(right);
 				}
 				else
 				{

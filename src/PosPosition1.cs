@@ -17,17 +17,17 @@ public class PosPosition1 : MonoBehaviour
 
 	private void Update()
 	{
-		Vector3 zero = Vector3.zero;
+		Vector3 position = Vector3.zero;
 		if (targetStart.position.x > targetEnd.position.x)
 		{
-			zero.x = targetStart.position.x;
-			zero.y = targetEnd.position.y;
+			position.x = targetStart.position.x;
+			position.y = targetEnd.position.y;
 		}
 		else
 		{
-			zero.x = targetEnd.position.x;
-			zero.y = targetStart.position.y;
+			position.x = targetEnd.position.x;
+			position.y = targetStart.position.y;
 		}
-		tf.position = new Vector3(zero.x, zero.y, zero.z);
+		tf.position = position;
 	}
 }
