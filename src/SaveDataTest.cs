@@ -19,8 +19,8 @@ public class SaveDataTest : MonoBehaviour
 		GUI.skin.textArea.fontSize = 30;
 		rect.x = 20f;
 		rect.y = Screen.height / 10;
-		rect.width = (float)Screen.width * 0.3f;
-		rect.height = (float)Screen.height * 0.1f * 2f / 3f;
+		rect.width = Screen.width * 0.3f;
+		rect.height = Screen.height * 0.1f * 2f / 3f;
 		if (GUI.Button(rect, "Load"))
 		{
 			SaveDataManager.Instance.LoadData();

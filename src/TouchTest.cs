@@ -76,8 +76,8 @@ public class TouchTest : MonoBehaviour
 		GUI.skin.label.fontSize = 35;
 		rect.x = 20f;
 		rect.y = Screen.height / 10;
-		rect.width = (float)Screen.width * 0.3f;
-		rect.height = (float)Screen.height * 0.1f * 2f / 3f;
+		rect.width = Screen.width * 0.3f;
+		rect.height = Screen.height * 0.1f * 2f / 3f;
 		GUI.Label(rect, touchID1 + " = " + dragPos1.x + "," + dragPos1.y + "," + dragPos1.z);
 		rect.y += rect.height + 10f;
 		GUI.Label(rect, touchID2 + " = " + dragPos2.x + "," + dragPos2.y + "," + dragPos2.z);
