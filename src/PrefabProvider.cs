@@ -72,7 +72,7 @@ public class PrefabProvider : MonoBehaviour {
 	/// An instance under the object tagged anchorTag (at the root when there is none).
 	/// </summary>
 	static GameObject Place(GameObject prefab, string anchorTag) {
-		GameObject obj = Instantiate(prefab) as GameObject;
+		GameObject obj = Instantiate(prefab);
 		GameObject anchor = string.IsNullOrEmpty(anchorTag) ? null : GameObject.FindGameObjectWithTag(anchorTag);
 		if (anchor != null)
 			obj.transform.SetParent(anchor.transform, false);

@@ -55,7 +55,7 @@ public class ToasterMessage : MonoBehaviour {
 	//문자에 해당하는 메시지 오브젝트 생성
 	public void SetSimpleMessage(string msg, string soundName = "")
 	{
-		MsgSimpleText obj = ((GameObject)Instantiate(simpleMsgObj, storeAnchor.position, Quaternion.identity)).GetComponent<MsgSimpleText>();
+		MsgSimpleText obj = Instantiate(simpleMsgObj, storeAnchor.position, Quaternion.identity).GetComponent<MsgSimpleText>();
 
 		obj.Init(msg, soundName);
 		
@@ -75,7 +75,7 @@ public class ToasterMessage : MonoBehaviour {
 	//이미지와 문자에 해당하는 메시지 오브젝트 생성
 	public void SetImageMessage(Sprite spr, string msg, string soundName = "")
 	{
-		ImgMsgText obj = ((GameObject)Instantiate(imgMsgObj, storeAnchor.position, Quaternion.identity)).GetComponent<ImgMsgText>();
+		ImgMsgText obj = Instantiate(imgMsgObj, storeAnchor.position, Quaternion.identity).GetComponent<ImgMsgText>();
 
 		obj.Init(spr, msg, soundName);
 		
