@@ -13,7 +13,7 @@ public class SpriteProvider : MonoBehaviour {
 	
 	void Awake () {
 		if(Instance != null) {
-			Destroy(this.gameObject);
+			Destroy(gameObject);
 			return;
 		} else {
 			Instance = this;
@@ -27,7 +27,7 @@ public class SpriteProvider : MonoBehaviour {
 	/// lookups.
 	/// </summary>
 	void OnEnable() {
-		this.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 	
 	private void PreparedSpriteToStock() {

@@ -4,7 +4,7 @@ public class TriggerTest : MonoBehaviour
 {
 	private void Update()
 	{
-		base.transform.position = new Vector3(5f * Mathf.Cos(Time.time), 0f, 0f);
+		transform.position = new Vector3(5f * Mathf.Cos(Time.time), 0f, 0f);
 	}
 
 	private void OnTriggerEnter2D(Collider2D c)
