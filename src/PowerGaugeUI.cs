@@ -77,7 +77,7 @@ public class PowerGaugeUI : MonoBehaviour
 
 		// Centres the visible marks on centerPos; three marks at 60 spacing start 60 units left of
 		// it.
-		Vector3 startPos = centerPos-new Vector3((float)(markNum-1)*spacing*0.5f, 0, 0);
+		Vector3 startPos = centerPos-new Vector3((markNum-1)*spacing*0.5f, 0, 0);
 		for (int i=0;i<pMark.Length;i++)
 		{
 			pMark[i].SetActive(i<markNum);

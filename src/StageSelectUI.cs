@@ -100,7 +100,7 @@ public class StageSelectUI : MonoBehaviour
 			lsa.enabled = false;
 			lsa.enabled = true;
 			
-			int stageIndex = (int)( i + startStage);
+			int stageIndex = i + startStage;
 			int isOn = CheckStageOpen(stageIndex);
 			
 			btnAnchor[i].FindChild("anchor/Image-on").GetComponent<Image>().sprite = (isOn > 0) ? AppData.Instance.stageOnSprite[stageIndex]
