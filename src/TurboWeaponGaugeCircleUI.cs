@@ -41,9 +41,9 @@ public class TurboWeaponGaugeCircleUI : MonoBehaviour
     /// <summary>
     /// Charge rate per power level: 1, 1.4 or 2 units per second; any other level uses 1.
     /// </summary>
-    private float CalGauge(int num)
+    private float CalGauge(int powerLevel)
     {
-        switch (num)
+        switch (powerLevel)
         {
             case 1:
                 return 1f;
@@ -129,7 +129,7 @@ public class TurboWeaponGaugeCircleUI : MonoBehaviour
 
         // Fills one stage in 0.5 steps every 0.03 seconds, only while the parent is active, since
         // a coroutine cannot start on an inactive object.
-        if (this.transform.parent.gameObject.activeSelf == true)
+        if (transform.parent.gameObject.activeSelf)
         {
             StartCoroutine("FullGaugeAni");
         }
@@ -151,31 +151,31 @@ public class TurboWeaponGaugeCircleUI : MonoBehaviour
 	private void UpdateMarkAndGauge()
 	{
 		// Splits the gauge into a stage and its fill; 47 gives stage 2 at 0.35.
-		float val = (gauge%20f) / 20f;
-		int num = (int)gauge/20;
+		float fill = (gauge%20f) / 20f;
+		int stage = (int)gauge/20;
 
-        // gaugeColor needs at least stage count plus two entries, because a full gauge indexes num
-        // + 1.
-        gaugeBack.color = gaugeColor[num];
-        gaugeFront.color = gaugeColor[num + 1];
+        // gaugeColor needs at least stage count plus two entries, because a full gauge indexes
+        // stage + 1.
+        gaugeBack.color = gaugeColor[stage];
+        gaugeFront.color = gaugeColor[stage + 1];
 
-        gaugeFront.fillAmount = val;
+        gaugeFront.fillAmount = fill;
 
-		arrowHead.color = gaugeColor[num+1];
+		arrowHead.color = gaugeColor[stage+1];
 		// The arrowhead shows only while the fill is rising.
 		arrowHeadDirAnchor.localScale = Vector3.one * (gaugeFront.fillAmount > oldValue ?  1 : 0);
 
 		arrowHeadAnchor.localEulerAngles = new Vector3(0, 0, -gaugeFront.fillAmount*360);
-		gaugeEffect.fillAmount = val;
+		gaugeEffect.fillAmount = fill;
 
         oldValue = gaugeFront.fillAmount;
 
-		if (num != markNumber)
-			UpdateMark(num);
+		if (stage != markNumber)
+			UpdateMark(stage);
 
 		// The button is disabled with no full stage unless turbo is running, so an active turbo
 		// can always be switched off.
-		if (num < 1 && isUse == false)
+		if (stage < 1 && isUse == false)
 		{
 			if (powerButton.interactable)
 				powerButton.interactable = false;
@@ -210,7 +210,7 @@ public class TurboWeaponGaugeCircleUI : MonoBehaviour
 	{
 		// A second tap ends turbo early and keeps the rest of the gauge, but allows charging
 		// again.
-		if (isUse == true && DataClass.Instance.gameData.PowerMode == 1)
+		if (isUse && DataClass.Instance.gameData.PowerMode == 1)
 		{
 			DataClass.Instance.gameData.PowerMode = 0;
 			

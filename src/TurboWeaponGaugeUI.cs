@@ -61,7 +61,7 @@ public class TurboWeaponGaugeUI : MonoBehaviour
 		if (PlayerControl.Instance == null || !PlayerControl.Instance.IsControll)
 			return;
 
-		if (isUse == true)
+		if (isUse)
 		{
 			// Drains at the charge rate, not downSpeed.
 			gauge -= Time.deltaTime * upSpeed;
@@ -100,20 +100,20 @@ public class TurboWeaponGaugeUI : MonoBehaviour
 	{
 		// Bar width follows the fill of the current stage; 30 units gives 146.5 of 293.
 		float width = 293f * (gauge%20f) / 20f;
-		int num = (int)gauge/20;
+		int stage = (int)gauge/20;
 
 		// gaugeSprite needs at least max stage plus two entries.
-		gaugeBack.sprite = gaugeSprite[num];
-		gaugeFront.sprite = gaugeSprite[num+1];
+		gaugeBack.sprite = gaugeSprite[stage];
+		gaugeFront.sprite = gaugeSprite[stage+1];
 		
 		gaugeFrontRect.sizeDelta = new Vector2(width, 16);
 
-		if (num != markNumber)
-			UpdateMark(num);
+		if (stage != markNumber)
+			UpdateMark(stage);
 		
-		Debug.Log(num+"< 1 ||"+isUse);
+		Debug.Log(stage+"< 1 ||"+isUse);
 		// Unlike the circle gauge, the button stays disabled while turbo runs.
-		if (num < 1 || isUse == true)
+		if (stage < 1 || isUse)
 		{
 			if (powerButton.interactable)
 				powerButton.interactable = false;
@@ -143,7 +143,7 @@ public class TurboWeaponGaugeUI : MonoBehaviour
 	
 	public void ButtonAct_PowerUse()
 	{
-		if (isUse == true && DataClass.Instance.gameData.PowerMode == 1)
+		if (isUse && DataClass.Instance.gameData.PowerMode == 1)
 		{
 			isUse = false;
 			// Cancelling marks the gauge as full, so it does not recharge until it is used again
