@@ -11,9 +11,9 @@ public class WaveAnimation : MonoBehaviour {
 
     void Update () {
         // speed is in degrees per second around local Y; the angle keeps growing with Time.time.
-        float ang = Time.time * speed;
-        Quaternion angle = Quaternion.identity;
-        angle.eulerAngles = new Vector3(0.0f, ang, 0.0f);
-        tf.localRotation = angle;
+        float angle = Time.time * speed;
+        Quaternion rotation = Quaternion.identity;
+        rotation.eulerAngles = new Vector3(0.0f, angle, 0.0f);
+        tf.localRotation = rotation;
     }
 }
