@@ -170,9 +170,9 @@ public class StageSelectUI : MonoBehaviour
 		GameControl.Instance.fsm.SendEvent("PLAY");
 		
 		
-		int cheetChapterNum = 1 + currentSelect / 11;
-		int cheetStageNum = 1 + currentSelect%11;
-		GameControl.Instance.googleAnalytics.LogEvent("stage", "play", "stage"+cheetChapterNum +"-" +cheetStageNum, 1);
+		int chapterNum = 1 + currentSelect / 11;
+		int stageNum = 1 + currentSelect%11;
+		GameControl.Instance.googleAnalytics.LogEvent("stage", "play", "stage"+chapterNum +"-" +stageNum, 1);
 	}
 	
 	#region Check Stage Open
