@@ -135,16 +135,16 @@ public class ToasterMessage : MonoBehaviour {
 			}
 			
 			//가장 상단의 항목을 화면으로 
-			Transform temp = storeAnchor.GetChild(0);
-			temp.SetParent(displayAnchor);
-			temp.localPosition = Vector3.zero;
-			temp.localScale = Vector3.one;
+			Transform toast = storeAnchor.GetChild(0);
+			toast.SetParent(displayAnchor);
+			toast.localPosition = Vector3.zero;
+			toast.localScale = Vector3.one;
 			
 			isPoped = true;
 			
 			anim.Play("pop", 0, 0);
 			
-			temp.SendMessage("PopSound", SendMessageOptions.DontRequireReceiver);
+			toast.SendMessage("PopSound", SendMessageOptions.DontRequireReceiver);
 			
 			// Each queued toast stays up at least one real second before the next replaces it.
 			yield return StartCoroutine(CoroutineUtil.WaitForRealSeconds(1.0f));
