@@ -387,9 +387,9 @@ public class PrimaryWeaponUI : MonoBehaviour
 
 	void PopFx()
 	{
-		Transform obj = PoolManagerUtility.Spawn(string.Empty, upgrageFxPrefab, "UIAnchor");
-		obj.localScale = Vector3.one;
-		obj.position = levelText.transform.position;
+		Transform fx = PoolManagerUtility.Spawn(string.Empty, upgrageFxPrefab, "UIAnchor");
+		fx.localScale = Vector3.one;
+		fx.position = levelText.transform.position;
 	}
 
 	public void ButtonAct_Powermode()
