@@ -5,13 +5,13 @@ public class StageLevelTest : MonoBehaviour
 {
 	public Text con;
 
-	private int amount;
+	private int stage;
 
 	public int max = 21;
 
 	private void Start()
 	{
-		amount = 0;
+		stage = 0;
 		Display();
 	}
 
@@ -21,35 +21,35 @@ public class StageLevelTest : MonoBehaviour
 
 	public void ButtonAct_Left()
 	{
-		if (amount > 0)
+		if (stage > 0)
 		{
-			amount--;
+			stage--;
 			Display();
 		}
 		else
 		{
-			amount = max;
+			stage = max;
 			Display();
 		}
 	}
 
 	public void ButtonAct_Right()
 	{
-		if (amount < max)
+		if (stage < max)
 		{
-			amount++;
+			stage++;
 			Display();
 		}
 		else
 		{
-			amount = 0;
+			stage = 0;
 			Display();
 		}
 	}
 
 	private void Display()
 	{
-		DataClass.Instance.gameData.GameStage = amount;
-		con.text = "스테이지 : " + (amount + 1);
+		DataClass.Instance.gameData.GameStage = stage;
+		con.text = "스테이지 : " + (stage + 1);
 	}
 }
