@@ -53,7 +53,6 @@ public class PropertyUI : MonoBehaviour
 
 	private void UpdateUI ()
 	{
-		UserData userData = DataClass.Instance.userData;
 		GameData gameData = DataClass.Instance.gameData;
 
 		shieldText.text = string.Format("{0}", gameData.Shield);
