@@ -23,7 +23,7 @@ namespace UnityEngine
 			}
 		}
 		public float orthographicSize = 5f;
-		float halfW => orthographicSize * Screen.width / (float)Screen.height;
+		float halfW => orthographicSize * Screen.width / Screen.height;
 		public Vector3 ViewportToWorldPoint(Vector3 v) => transform.position
 			+ transform.rotation * new Vector3((v.x - 0.5f) * 2f * halfW, (v.y - 0.5f) * 2f * orthographicSize, v.z);
 		public Vector3 ScreenToWorldPoint(Vector3 p) => ViewportToWorldPoint(new Vector3(p.x / Screen.width, p.y / Screen.height, p.z));
