@@ -5,14 +5,14 @@ using UnityEngine.UI;
 public class BulletLevelTest : MonoBehaviour {
 	public Text con;
 	private int type;
-	private int amount;
+	private int level;
 
 	/// <summary>
 	/// Reads the last ship's stored primary weapon level, so the display starts from saved data.
 	/// </summary>
 	void Start () {
 		type = DataClass.Instance.userData.Lastship;
-		amount = DataClass.Instance.userData.buyPlaneData[type].Primaryweaponlv;
+		level = DataClass.Instance.userData.buyPlaneData[type].Primaryweaponlv;
 		Display ();
 
 		DataClass.Instance.userData.OnPlayerChange.OnAction += PlanesTypeChange;
@@ -30,10 +30,10 @@ public class BulletLevelTest : MonoBehaviour {
 
 	public void ButtonAct_Left()
 	{
-		if (amount >0)
+		if (level >0)
 		{
-			amount--;
-			DataClass.Instance.userData.buyPlaneData[ type].Primaryweaponlv = amount;
+			level--;
+			DataClass.Instance.userData.buyPlaneData[ type].Primaryweaponlv = level;
 			Display();
 		}
 	}
@@ -42,17 +42,17 @@ public class BulletLevelTest : MonoBehaviour {
 	{
 		// The primary weapon level stays within 0..8, and every change is written straight into
 		// the current plane's data.
-		if (amount < 8)
+		if (level < 8)
 		{
-			amount++;
-			DataClass.Instance.userData.buyPlaneData[ type].Primaryweaponlv = amount;
+			level++;
+			DataClass.Instance.userData.buyPlaneData[ type].Primaryweaponlv = level;
 			Display();
 		}
 	}
 
 	void Display()
 	{
-		con.text = "총알레벨 : " + amount;
+		con.text = "총알레벨 : " + level;
 	}
 
 	void PlanesTypeChange(string id, int value)
@@ -60,7 +60,7 @@ public class BulletLevelTest : MonoBehaviour {
 		// Switching aircraft shows the new plane's stored level.
 		if (id.Equals ("lastship")) {
 			type = value;
-			amount = DataClass.Instance.userData.buyPlaneData[type].Primaryweaponlv;
+			level = DataClass.Instance.userData.buyPlaneData[type].Primaryweaponlv;
 			Display ();
 		}
 	}

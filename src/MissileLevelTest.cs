@@ -6,11 +6,11 @@ using Umbrella.Data.STR;
 public class MissileLevelTest : MonoBehaviour {
 	public Text con;
 	private int type;
-	private int amount;
+	private int level;
 	void Start () {
 		type = DataClass.Instance.userData.Lastship;
 		// Starts from the last ship's stored missile level.
-		amount = DataClass.Instance.userData.buyPlaneData[type].Secondlyweaponlv;
+		level = DataClass.Instance.userData.buyPlaneData[type].Secondlyweaponlv;
 		Display ();
 		
 		DataClass.Instance.userData.OnPlayerChange.OnAction += PlanesTypeChange;
@@ -28,10 +28,10 @@ public class MissileLevelTest : MonoBehaviour {
 	
 	public void ButtonAct_Left()
 	{
-		if (amount >0)
+		if (level >0)
 		{
-			amount--;
-			DataClass.Instance.userData.buyPlaneData[type].Secondlyweaponlv = amount;
+			level--;
+			DataClass.Instance.userData.buyPlaneData[type].Secondlyweaponlv = level;
 			Display();
 		}
 	}
@@ -40,17 +40,17 @@ public class MissileLevelTest : MonoBehaviour {
 	{
 		// The missile level stays within 0..6 and is written to the current plane's data on each
 		// change.
-		if (amount < 6)
+		if (level < 6)
 		{
-			amount++;
-			DataClass.Instance.userData.buyPlaneData[type].Secondlyweaponlv = amount;
+			level++;
+			DataClass.Instance.userData.buyPlaneData[type].Secondlyweaponlv = level;
 			Display();
 		}
 	}
 	
 	void Display()
 	{
-		con.text = "미사일레벨 : " + amount;
+		con.text = "미사일레벨 : " + level;
 	}
 	
 	void PlanesTypeChange(string id, int value)
@@ -59,7 +59,7 @@ public class MissileLevelTest : MonoBehaviour {
 		if(id.Equals("lastship"))
 		{
 			type = value;
-			amount = DataClass.Instance.userData.buyPlaneData[type].Secondlyweaponlv;
+			level = DataClass.Instance.userData.buyPlaneData[type].Secondlyweaponlv;
 			Display ();
 		}
 	}

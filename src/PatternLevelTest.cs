@@ -5,13 +5,13 @@ public class PatternLevelTest : MonoBehaviour
 {
 	public Text con;
 
-	private int amount;
+	private int pattern;
 
 	public int maxPattern;
 
 	private void Start()
 	{
-		amount = 0;
+		pattern = 0;
 		Display();
 		maxPattern = PatternData.dict.Count;
 	}
@@ -22,36 +22,36 @@ public class PatternLevelTest : MonoBehaviour
 
 	public void ButtonAct_Left()
 	{
-		if (amount > 0)
+		if (pattern > 0)
 		{
-			amount--;
+			pattern--;
 			Display();
 		}
 		else
 		{
-			amount = maxPattern;
+			pattern = maxPattern;
 			Display();
 		}
 	}
 
 	public void ButtonAct_Right()
 	{
-		if (amount < maxPattern)
+		if (pattern < maxPattern)
 		{
-			amount++;
+			pattern++;
 			Display();
 		}
 		else
 		{
-			amount = 0;
+			pattern = 0;
 			Display();
 		}
 	}
 
 	private void Display()
 	{
-		DataClass.Instance.gameData.GamePattern = amount;
-		con.text = "패턴레벨 : " + amount;
+		DataClass.Instance.gameData.GamePattern = pattern;
+		con.text = "패턴레벨 : " + pattern;
 		GameControl.Instance.fsm.SendEvent("PATTERNCHANGE");
 	}
 }
